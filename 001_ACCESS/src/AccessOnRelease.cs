@@ -1,0 +1,7 @@
+using UnityEngine;
+using ACCESS.Attributes;
+
+[RequireComponent(typeof(BoxCollider))]
+[Group("Mouse/Mobile")]
+public class AccessOnRelease : AccessEventHandler {
+}

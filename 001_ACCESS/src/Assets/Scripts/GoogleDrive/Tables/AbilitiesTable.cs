@@ -1,0 +1,34 @@
+using System;
+using GServer;
+
+namespace Assets.Scripts.GoogleDrive.Tables
+{
+	///
+	/// Таблица строк.
+	/// 
+	public class AbilitiesTable : GoogleDocsTable<BuyableEntityTableItem>
+	{
+		#region		 "Constructors"
+		///
+		////Данные для конструирования
+		///
+		public AbilitiesTable(TableRange range)
+		{
+			// Передача нулевого параметра конструктору
+			if (range == null)
+			{
+				throw new ArgumentNullException("range");
+			}
+
+			// Конструирование таблицы
+			for (int i = 1, j = range.Rows.Count; i < j; i++)
+			{
+				// Row 0 is skipped as the header; the Abilities and Devices sheets share the same
+				// column layout.
+				Add(new BuyableEntityTableItem(range.Rows[i].Items));
+			}
+		}
+
+		#endregion
+	}
+}

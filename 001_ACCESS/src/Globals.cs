@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Globals {
+	public const string ServerConfigPrefsPrefix = "ServerConfig_";
+	public const string UserInfoPrefsPrefix = "UserInfo_";
+}
