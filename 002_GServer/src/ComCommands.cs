@@ -252,6 +252,7 @@ public void RemoveEvent<T>(UIN dmid, T e)
 {
 if (e is _ComLoginEvent)
 {
+lock(GCommands.ComLocker) if (GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= (_ComLoginEvent)((object)e);
 }
 }
 public byte[] Build()
@@ -511,6 +512,7 @@ public void RemoveEvent<T>(UIN dmid, T e)
 {
 if (e is _ComRegistrerEvent)
 {
+lock(GCommands.ComLocker) if (GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= (_ComRegistrerEvent)((object)e);
 }
 }
 public byte[] Build()
@@ -755,6 +757,7 @@ public void RemoveEvent<T>(UIN dmid, T e)
 {
 if (e is _ComGetTablesEvent)
 {
+lock(GCommands.ComLocker) if (GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= (_ComGetTablesEvent)((object)e);
 }
 }
 public byte[] Build()

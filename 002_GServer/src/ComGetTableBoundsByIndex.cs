@@ -264,6 +264,7 @@ namespace GServer
         public void RemoveEvent<T>(UIN dmid, T e)
         {
             var s = e as _ComGetTableBoundsByIndexEvent;
+            lock (GCommands.ComLocker) if (s != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= s;
         }
 
         /// <summary>

@@ -237,6 +237,7 @@ namespace GServer
         public void RemoveEvent<T>(UIN dmid, T e)
         {
             var s = e as _ComGetTableNamesEvent;
+            lock (GCommands.ComLocker) if (s != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= s;
         }
 
         /// <summary>

@@ -360,6 +360,7 @@ namespace GServer
         public void RemoveEvent<T>(UIN dmid, T e)
         {
          _ComGetTableRangeByIndexEvent e1 = e as _ComGetTableRangeByIndexEvent;
+         lock (GCommands.ComLocker) if (e1 != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= e1;
         }
 		
 		/// <summary>

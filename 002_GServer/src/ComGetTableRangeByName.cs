@@ -369,6 +369,7 @@ namespace GServer
         public void RemoveEvent<T>(UIN dmid, T e)
         {
          _ComGetTableRangeByNameEvent e1 = e as _ComGetTableRangeByNameEvent;
+         lock (GCommands.ComLocker) if (e1 != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= e1;
         }
 		
 		/// <summary>

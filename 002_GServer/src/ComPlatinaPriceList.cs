@@ -247,6 +247,7 @@ namespace GServer
     {
       object obj = e;
       _ComPlatinaPriceListEvent comEvent = obj as _ComPlatinaPriceListEvent;
+      lock (GCommands.ComLocker) if (comEvent != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= comEvent;
     }
 
     /// <summary>

@@ -236,6 +236,7 @@ namespace GServer
     {
       object obj = e;
       _ComReadResourcesEvent comEvent = obj as _ComReadResourcesEvent;
+      lock (GCommands.ComLocker) if (comEvent != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= comEvent;
     }
 
     /// <summary>

@@ -331,6 +331,7 @@ namespace GServer
         public void RemoveEvent<T>(UIN dmid, T e)
         {
          _ComRefreshTablesEvent e1 = e as _ComRefreshTablesEvent;
+         lock (GCommands.ComLocker) if (e1 != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= e1;
         }
 		
 		/// <summary>

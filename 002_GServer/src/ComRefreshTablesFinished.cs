@@ -230,6 +230,7 @@ namespace GServer
         public void RemoveEvent<T>(UIN dmid, T e)
         {
             var s = e as _ComRefreshTablesFinishedEvent;
+            lock (GCommands.ComLocker) if (s != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= s;
         }
 
         /// <summary>

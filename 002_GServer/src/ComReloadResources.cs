@@ -252,6 +252,7 @@ result[ 0 ] = "accID";
     {
       object obj = e;
       _ComReloadResourcesEvent comEvent = obj as _ComReloadResourcesEvent;
+      lock (GCommands.ComLocker) if (comEvent != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= comEvent;
     }
 
     /// <summary>

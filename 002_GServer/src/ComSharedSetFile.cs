@@ -260,6 +260,7 @@ namespace GServer
 		public void RemoveEvent<T>(UIN dmid, T e)
 		{
 			_ComSharedSetFileEvent et = e as _ComSharedSetFileEvent;
+			lock (GCommands.ComLocker) if (et != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= et;
 		}
 		
 		/// <summary>
@@ -293,9 +294,10 @@ namespace GServer
 		}
 		public String BuildToString()
 		{
+			if(this.FileName == null) this.FileName = "";
 			String kv = "{";
 			kv += "\"filename\":\"" + this.FileName.Replace("\"","\\\"") + "\"";
-			kv += ",\"filedata\":\"" + this.FileData.ToString().Replace("\"","\\\"") + "\"";
+			kv += ",\"filedata\":\"" + GConvert.ObjectToString(this.FileData, null, null).Replace("\"","\\\"") + "\"";
 			kv += ",\"clientid\":\"" + this.ClientID.ToString().Replace("\"","\\\"") + "\"";
 			kv += "}";
 			return kv;

@@ -218,6 +218,7 @@ namespace GServer
 		public void RemoveEvent<T>(UIN dmid, T e)
 		{
 			_ComSharedUpdateFileEvent et = e as _ComSharedUpdateFileEvent;
+			lock (GCommands.ComLocker) if (et != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= et;
 		}
 		
 		/// <summary>
@@ -247,6 +248,7 @@ namespace GServer
 		}
 		public String BuildToString()
 		{
+			if(this.FileName == null) this.FileName = "";
 			String kv = "{";
 			kv += "\"filename\":\"" + this.FileName.Replace("\"","\\\"") + "\"";
 			kv += "}";

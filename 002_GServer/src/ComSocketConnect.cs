@@ -219,6 +219,7 @@ namespace GServer
 		public void RemoveEvent<T>(UIN dmid, T e)
 		{
 			_ComSocketConnectEvent et = e as _ComSocketConnectEvent;
+			lock (GCommands.ComLocker) if (et != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= et;
 		}
 		
 		/// <summary>

@@ -218,6 +218,7 @@ namespace GServer
 		public void RemoveEvent<T>(UIN dmid, T e)
 		{
 			_ComSocketPingEvent et = e as _ComSocketPingEvent;
+			lock (GCommands.ComLocker) if (et != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= et;
 		}
 		
 		/// <summary>

@@ -387,6 +387,8 @@ namespace GServer
 		Default,
 		WebSocket,
 		Json,
+		TCP = Default,
+		Binary = Default,
 	}
 	public delegate void GSetDataEvent(byte[] data);
 	public delegate void GSetEvent(IGCommand com);
@@ -516,32 +518,12 @@ namespace GServer
 	public delegate void _ComGetTableRangeByNameEvent(ComGetTableRangeByName com);
 	public delegate void _ComGetTablesEvent(ComGetTables com);
 	public delegate void _ComLoginEvent(ComLogin com);
-	public delegate void _ComPlatinaPriceListEvent(ComPlatinaPriceList com);
-	public delegate void _ComReadResourcesEvent(ComReadResources com);
 	public delegate void _ComRefreshTablesEvent(ComRefreshTables com);
 	public delegate void _ComRefreshTablesFinishedEvent(ComRefreshTablesFinished com);
 	public delegate void _ComRegistrerEvent(ComRegistrer com);
-	public delegate void _ComReloadResourcesEvent(ComReloadResources com);
 	public delegate void _ComSharedGetFileEvent(ComSharedGetFile com);
 	public delegate void _ComSharedSetFileEvent(ComSharedSetFile com);
 	public delegate void _ComSharedUpdateFileEvent(ComSharedUpdateFile com);
 	public delegate void _ComSocketConnectEvent(ComSocketConnect com);
-	public delegate void _ComSocketDisconnectEvent(ComSocketDisconnect com);
-	public delegate void _ComSocketFieldsUpdateEvent(ComSocketFieldsUpdate com);
-	public delegate void _ComSocketHttpAnswerEvent(ComSocketHttpAnswer com);
-	public delegate void _ComSocketHttpCloseEvent(ComSocketHttpClose com);
-	public delegate void _ComSocketHttpConnectEvent(ComSocketHttpConnect com);
-	public delegate void _ComSocketHttpErrorEvent(ComSocketHttpError com);
-	public delegate void _ComSocketHttpGetEvent(ComSocketHttpGet com);
-	public delegate void _ComSocketHttpPingEvent(ComSocketHttpPing com);
-	public delegate void _ComSocketHttpPostEvent(ComSocketHttpPost com);
-	public delegate void _ComSocketInfoEvent(ComSocketInfo com);
-	public delegate void _ComSocketLBEvent(ComSocketLB com);
 	public delegate void _ComSocketPingEvent(ComSocketPing com);
-	public delegate void _ComSocketTcpDisconnectEvent(ComSocketTcpDisconnect com);
-	public delegate void _ComSocketTestEvent(ComSocketTest com);
-	public delegate void _ComSocketTickEvent(ComSocketTick com);
-	public delegate void _ComSocketUDPLiveEvent(ComSocketUDPLive com);
-	public delegate void _ComSocketUdpConnectEvent(ComSocketUdpConnect com);
-	public delegate void _ComSocketUdpDisconnectEvent(ComSocketUdpDisconnect com);
 }

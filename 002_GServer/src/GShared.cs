@@ -46,13 +46,13 @@ namespace GServer
         }
 
         /// <summary>
-        /// A separator is appended to the folder, so "C:\a" does not match "C:\ab\x". The
+        /// A separator is appended to the folder (one ending in a backslash already has one), so "C:\a" does not match "C:\ab\x". The
         /// comparison ignores case. An empty folder means the current directory.
         /// </summary>
         private static bool isInsideFolder(string path, string folder)
         {
         	string fullFolder = Path.GetFullPath(string.IsNullOrEmpty(folder) ? "." : folder);
-        	if(!fullFolder.EndsWith(Path.DirectorySeparatorChar.ToString()))
+        	if(!fullFolder.EndsWith(Path.DirectorySeparatorChar.ToString()) && !fullFolder.EndsWith("\\"))
         	{
         		fullFolder += Path.DirectorySeparatorChar;
         	}
