@@ -30,4 +30,8 @@ public class AccessOnClick : AccessEventHandler {
         }
         base.OnEvent(data);
     }
+
+    void OnMouseUpAsButton() {
+        OnEvent();
+    }
 }

@@ -14,4 +14,12 @@ public class AccessOnMouseDrag : AccessOnPress {
         }
         base.OnEvent(data);
     }
+
+    protected override void OnMouseDown() {
+        // Fires on drag only, not on the press it inherits.
+    }
+
+    void OnMouseDrag() {
+        OnEvent();
+    }
 }

@@ -14,4 +14,8 @@ public class AccessOnPress : AccessEventHandler {
         }
         base.OnEvent(data);
     }
+
+    protected virtual void OnMouseDown() {
+        OnEvent();
+    }
 }

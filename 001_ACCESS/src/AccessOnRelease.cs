@@ -4,4 +4,8 @@ using ACCESS.Attributes;
 [RequireComponent(typeof(BoxCollider))]
 [Group("Mouse/Mobile")]
 public class AccessOnRelease : AccessEventHandler {
+
+    void OnMouseUp() {
+        OnEvent();
+    }
 }

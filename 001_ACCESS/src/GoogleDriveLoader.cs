@@ -5,6 +5,8 @@ using UnityEngine;
 using GServer;
 using Assets.Scripts.GoogleDrive;
 using Assets.Scripts.GoogleDrive.Tables;
+using BankTable = Assets.Scripts.GoogleDrive.Tables.BankTable;
+using PlayerTable = Assets.Scripts.GoogleDrive.Tables.PlayerTable;
 
 /// <summary>
 /// Connects, logs in, downloads every sheet from the server, then builds the static tables and

@@ -35,16 +35,14 @@ public class PlayerData : MonoBehaviour, iPData {
 	}
 
 	/// <summary>
-	/// Returns -1 before any data has arrived and 0 when the currency is missing; MoneyElem is
-	/// compared with Equals(null), so a default element counts as missing only if its Equals says
-	/// so.
+	/// Returns -1 before any data has arrived and 0 when the currency is missing.
 	/// </summary>
 	public float GetMoney(TypeMoney type) {
 		if (moneys == null) {
 			return -1;
 		}
 		MoneyElem money = moneys.data.Find ((c) => c.typeMoney == type);
-		if (money.Equals (null)) {
+		if (money == null) {
 			return 0;
 		} else {
 			return money.value;

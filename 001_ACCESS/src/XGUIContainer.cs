@@ -74,6 +74,11 @@ public class XGUIContainer : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// True while this is the container under the pointer (the last one drawn there).
+    /// </summary>
+    public bool isOver { get { return XGUIGlobal.MouseOverXGUIContainer == this; } }
+
 
     #endregion
 

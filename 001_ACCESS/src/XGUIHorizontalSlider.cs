@@ -1,4 +1,5 @@
 using UnityEngine;
+using XGUI.Helpers;
 [AddComponentMenu("XGUI/Slider Horizontal")]
 public class XGUIHorizontalSlider : XGUIContainer {
 

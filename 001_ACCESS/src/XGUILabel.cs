@@ -1,4 +1,5 @@
 using UnityEngine;
+using XGUI.Helpers;
 
 [AddComponentMenu("XGUI/Label")]
 public class XGUILabel : XGUIContainer

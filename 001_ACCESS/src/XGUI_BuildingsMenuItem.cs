@@ -12,7 +12,7 @@ public class XGUI_BuildingsMenuItem : MonoBehaviour
     public string NameEng;
     public XGUIContainer contTitle;
 
-    public float Level;
+    public int Level;
     public XGUIContainer contLevel;
 
     public float CostTau;
@@ -33,8 +33,8 @@ public class XGUI_BuildingsMenuItem : MonoBehaviour
     public float CapacityAnt;
     public XGUIContainer contCapacityAnt;
 
-    public string DescriptionRus;
-    public string DescriptionEng;
+    public string DescriptionRu;
+    public string DescriptionEn;
     public XGUIContainer contDescription;
     public float CostAnt;
     public XGUIContainer contCostAnt;
@@ -67,7 +67,7 @@ public class XGUI_BuildingsMenuItem : MonoBehaviour
             contCapacityAnt.guiContent.text = CapacityAnt.ToString();
 
         if (contDescription)
-            contDescription.guiContent.text = DescriptionRus;
+            contDescription.guiContent.text = DescriptionRu;
 
         if (contCostAnt)
             contCostAnt.guiContent.text = CostAnt.ToString();

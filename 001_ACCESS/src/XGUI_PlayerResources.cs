@@ -30,8 +30,8 @@ public class XGUI_PlayerResources : MonoBehaviour
     private void UpdateData()
     {
         // The displayed maximum is fixed at 9999; the scale indicators are not updated here.
-        var arg = PlayerData.data.GetMoney(TypeMoney.Money);
-        var tau = PlayerData.data.GetMoney(TypeMoney.Votes);
+        var arg = PlayerData.data.GetMoney(TypeMoney.arg);
+        var tau = PlayerData.data.GetMoney(TypeMoney.tau);
 
         indicatorArg.guiContent.text = string.Format("{0}/{1}", arg, 9999);
         indicatorTau.guiContent.text = string.Format("{0}/{1}", tau, 9999);

@@ -97,7 +97,7 @@ namespace MinimalApi
             // VK is the only type handled; any other value returns false and leaves instance null.
             switch( apiType )
             {
-            case ApiType.VK:
+            case ApiType.VKontakte:
                 instance = new ApiVk();
                 return true;
 

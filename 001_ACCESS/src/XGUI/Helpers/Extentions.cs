@@ -211,8 +211,8 @@ namespace XGUI.Helpers
         /// <summary>
         /// pos.x and pos.y become offsets from the chosen anchor within the owner's width and
         /// height. The owner's own x and y are not added. For example, with owner width 800, pos
-        /// width 200 and x 10, HGroupCenter gives 310 and Right gives 610. So a positive x pushes
-        /// past the right edge, and a negative one insets. Center, Left and unlisted anchors leave
+        /// width 200 and x 10, UpperCenter gives 310 and UpperRight gives 610. So a positive x pushes
+        /// past the right edge, and a negative one insets. none, UpperLeft and unlisted anchors leave
         /// pos unchanged.
         /// </summary>
         public static Rect CalculateXGUILayouts(this Rect pos, XGUIContainer.LayoutAnchor layoutAnchor, Rect ownerRect)
@@ -220,35 +220,35 @@ namespace XGUI.Helpers
             switch (layoutAnchor)
             {
 
-                case XGUIContainer.LayoutAnchor.Center:
+                case XGUIContainer.LayoutAnchor.none:
                     break;
-                case XGUIContainer.LayoutAnchor.Left:
+                case XGUIContainer.LayoutAnchor.UpperLeft:
                     break;
-                case XGUIContainer.LayoutAnchor.HGroupCenter:
+                case XGUIContainer.LayoutAnchor.UpperCenter:
                     pos.x = ownerRect.width * .5f - pos.width * .5f + pos.x;
                     break;
-                case XGUIContainer.LayoutAnchor.Right:
+                case XGUIContainer.LayoutAnchor.UpperRight:
                     pos.x = ownerRect.width - pos.width + pos.x;
                     break;
-                case XGUIContainer.LayoutAnchor.VGroupCenter:
+                case XGUIContainer.LayoutAnchor.MiddleLeft:
                     pos.y = ownerRect.height * .5f - pos.height * .5f + pos.y;
                     break;
-                case XGUIContainer.LayoutAnchor.HVGroup:
+                case XGUIContainer.LayoutAnchor.MiddleCenter:
                     pos.x = ownerRect.width * .5f - pos.width * .5f + pos.x;
                     pos.y = ownerRect.height * .5f - pos.height * .5f + pos.y;
                     break;
-                case XGUIContainer.LayoutAnchor.RightVGroupCenter:
+                case XGUIContainer.LayoutAnchor.MiddleRight:
                     pos.x = ownerRect.width - pos.width + pos.x;
                     pos.y = ownerRect.height * .5f - pos.height * .5f + pos.y;
                     break;
-                case XGUIContainer.LayoutAnchor.Bottom:
+                case XGUIContainer.LayoutAnchor.LowerLeft:
                     pos.y = ownerRect.height - pos.height + pos.y;
                     break;
-                case XGUIContainer.LayoutAnchor.BottomHGroupCenter:
+                case XGUIContainer.LayoutAnchor.LowerCenter:
                     pos.x = ownerRect.width * .5f - pos.width * .5f + pos.x;
                     pos.y = ownerRect.height - pos.height + pos.y;
                     break;
-                case XGUIContainer.LayoutAnchor.BottomRight:
+                case XGUIContainer.LayoutAnchor.LowerRight:
                     pos.y = ownerRect.height - pos.height + pos.y;
                     pos.x = ownerRect.width - pos.width + pos.x;
                     break;

@@ -33,7 +33,7 @@ namespace Assets.Scripts.GoogleDrive.Tables
 				throw new ArgumentNullException("row");
 			}
 
-            if (row.Items.Count < 3)
+            if (row.Items.Count < 5)
             {
                 throw new ArgumentOutOfRangeException("row.Items.Count");
             }

@@ -1,0 +1,4 @@
+public class ListOfBuildingsRequest : WebRequest
+{
+	public override string Path { get { return "buildings"; } }
+}

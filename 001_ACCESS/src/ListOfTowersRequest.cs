@@ -1,0 +1,4 @@
+public class ListOfTowersRequest : WebRequest
+{
+	public override string Path { get { return "towers"; } }
+}

@@ -1,0 +1,30 @@
+// Part of the stand-in for the Unity engine: the text / image / tooltip a control shows.
+namespace UnityEngine
+{
+    [System.Serializable]
+    public class GUIContent
+    {
+        public string text = "";
+        public Texture image;
+        public string tooltip = "";
+
+        public GUIContent() { }
+
+        public GUIContent(string text) : this(text, null) { }
+
+        public GUIContent(Texture image) : this("", image) { }
+
+        public GUIContent(string text, Texture image)
+        {
+            this.text = text;
+            this.image = image;
+        }
+
+        public GUIContent(GUIContent src)
+        {
+            text = src.text;
+            image = src.image;
+            tooltip = src.tooltip;
+        }
+    }
+}
