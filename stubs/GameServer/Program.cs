@@ -9,7 +9,7 @@ namespace GameServerStub
 	{
 		/// <summary>
 		/// --port N (default 5055, 0 takes a free port) and --data folder (default: the data folder
-		/// beside the program). Prints the bound port, then serves until the process is ended.
+		/// beside the program). Prints the bound port and the web API's address (the next port), then serves until the process is ended.
 		/// </summary>
 		public static void Main(string[] args)
 		{
@@ -22,6 +22,7 @@ namespace GameServerStub
 			}
 			int bound = new GameServer(data).Start(port);
 			Console.WriteLine("GameServer listening on 127.0.0.1:" + bound);
+			Console.WriteLine("Web API on http://127.0.0.1:" + new WebApi(data).Start(port == 0 ? 0 : bound + 1) + WebApi.ApiPath);
 			Thread.Sleep(Timeout.Infinite);
 		}
 	}

@@ -8,30 +8,28 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
+using GServer;
 
 namespace GameServerStub
 {
 	/// <summary>
 	/// HTTP on 127.0.0.1 under /v1/api/ (ServerConfig.ApiUrl's path): POST connect, buildings and
 	/// towers. Each answer is a JSON object that names the events it carries ("events"), computed
-	/// from the data folder: connect checks "id" and "auth_key" against the UserId and AuthKey
-	/// columns of accounts.csv and brings the account's resources; the lists come from the sheets.
+	/// from the data folder: connect checks "id" and "auth_key" against the login and password of
+	/// accounts.csv and brings the account's resources; the lists come from the sheets.
 	/// </summary>
 	public class WebApi
 	{
 		public const string ApiPath = "/v1/api";
 
 		private readonly Sheets sheets;
-		private readonly List<Dictionary<string, string>> accounts = new List<Dictionary<string, string>>();
+		private readonly Dictionary<string, Account> accounts;
 		private HttpListener listener;
 
 		public WebApi(string dataFolder)
 		{
 			sheets = new Sheets(Path.Combine(dataFolder, "Sheets"));
-			// Each account row by the header's column names.
-			List<List<string>> rows = Csv.Read(Path.Combine(dataFolder, "accounts.csv"));
-			for (int i = 1; i < rows.Count; i++)
-				accounts.Add(rows[0].Select((name, c) => new { name, c }).ToDictionary(h => h.name, h => h.c < rows[i].Count ? rows[i][h.c] : ""));
+			accounts = Account.Load(Path.Combine(dataFolder, "accounts.csv"));
 		}
 
 		/// <summary>
@@ -105,15 +103,13 @@ namespace GameServerStub
 				case "connect":
 					JsonNode request = JsonNode.Parse(body);
 					string id = (string)request["id"], key = (string)request["auth_key"];
-					Dictionary<string, string> acc = accounts.FirstOrDefault(a => !string.IsNullOrEmpty(id) && !string.IsNullOrEmpty(key)
-						&& a.ContainsKey("UserId") && a["UserId"] == id && a.ContainsKey("AuthKey") && a["AuthKey"] == key);
-					if (acc == null)
+					Account acc;
+					if (id == null || !accounts.TryGetValue(id, out acc) || acc.Password != key)
 						return new JsonObject { ["events"] = new JsonArray("Connect"), ["success"] = false };
 					JsonObject ok = new JsonObject { ["events"] = new JsonArray("Connect", "Resources"), ["success"] = true };
-					// A resource the account has no column for is left out (null in the game).
-					foreach (string resource in new[] { "Arg", "Tau", "Exp" })
-						if (acc.ContainsKey(resource))
-							ok[resource.ToLowerInvariant()] = int.Parse(acc[resource]);
+					// The accounts hold arg and tau (no experience, which stays null in the game).
+					ok["arg"] = acc.Money[TypeMoney.arg];
+					ok["tau"] = acc.Money[TypeMoney.tau];
 					return ok;
 				case "buildings":
 					return List("ListOfBuildings", Rows("Buildings").Select(r => (JsonNode)new JsonObject { ["locale"] = r[1], ["level"] = int.Parse(r[2]) }));
