@@ -19,12 +19,20 @@ public static class Scenes
 	/// <summary>Registers every scene with the host; the loader first, so it is level 0.</summary>
 	public static void Register()
 	{
+		Add("loader", LoaderScene.Build, LoaderScene.Play);
+		Add("base", BaseScene.Build, BaseScene.Play);
+		Add("defense", DefenseScene.Build, DefenseScene.Play);
+		Add("access", AccessScene.Build, AccessScene.Play);
+		Add("gui", GuiScene.Build, GuiScene.Play);
+		Add("vk", VkScene.Build, VkScene.Play);
+		Add("web", WebScene.Build, WebScene.Play);
 	}
 
 	/// <summary>Loads the scene and plays its script; a scene that loads another plays that one's script next.</summary>
 	public static void Play(string name)
 	{
 		Host.LoadScene(name);
-		_plays[name]();
+		for (string played = null; Application.loadedLevelName != played && Has(Application.loadedLevelName); )
+			_plays[played = Application.loadedLevelName]();
 	}
 }

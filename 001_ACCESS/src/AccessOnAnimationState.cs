@@ -20,6 +20,7 @@ public class AccessOnAnimationState : AccessEventHandler {
         // Only reacts to a change of playing state while the configured clip is the component's
         // clip.
         if (_animation.clip == animationClip && _animation.isPlaying != _lastPlayingState) {
+            _lastPlayingState = _animation.isPlaying;
             if (ifStart && _animation.isPlaying) {
                 OnEvent();
             }

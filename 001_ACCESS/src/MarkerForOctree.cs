@@ -25,6 +25,7 @@ public class MarkerForOctree : MonoBehaviour
     /// </summary>
     void Start()
     {
+        targetInfo.transform = transform;
         StartCoroutine("Walk");
     }
 

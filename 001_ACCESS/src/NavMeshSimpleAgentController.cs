@@ -37,6 +37,8 @@ public class NavMeshSimpleAgentController : MonoBehaviour
 
     IEnumerator InitOrReinit()
     {
+        // A unit taken from the pool is enabled before the spawner hands it its path.
+        yield return null;
         _agent.SetDestination(targets[0].position);
 
         // в этом участке попробуем упорядочить передвижения, исключить задевания друг - друга

@@ -15,7 +15,9 @@ public class Octree : MonoBehaviour {
 
     public void BuildTree_EditTime()
     {
-        
+        // smallNodeBounds is one leaf: the root spans 2^depth leaves a side around its center.
+        rootNode = new OctreeNode();
+        rootNode.CalculateTreeNodes(new Bounds(smallNodeBounds.center, smallNodeBounds.size * (1 << depth)), depth, 8);
     }
 
     public void SetNodeState(Bounds bounds, bool active)

@@ -231,6 +231,7 @@ public class OctreeTargetManager : MonoBehaviour
     {
         var nodesList = octree.GetNodesInRadius(requestInfo.point, requestInfo.aroundArea);
         var monsterList = GetObjectsInLocation(nodesList);
+        monsterList.RemoveAll(monster => !requestInfo.targetType.Contains(monster.type));
 
         Manager.MessageCall(this, TargetMsg.Answer_Target_GetAll.ToStringGetFast(), requestInfo.requester ,monsterList);
     }

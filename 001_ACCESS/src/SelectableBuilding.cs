@@ -32,7 +32,7 @@ public class SelectableBuilding : SelectableObject
 	
 	private List<Renderer> usedRenderers = new List<Renderer>();
 	
-	void Start () 
+	void Awake () 
 	{
 		placed = true;
 		selected = false;

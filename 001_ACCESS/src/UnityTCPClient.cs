@@ -99,5 +99,9 @@ public class UnityTCPClient : MonoBehaviour
 		{
 			UserID = com.accID;
 		}
+		else if (com.Client == _client)
+		{
+			Debug.LogError("Login failed: " + com.error);
+		}
 	}
 }

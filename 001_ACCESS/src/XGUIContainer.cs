@@ -636,17 +636,21 @@ public class XGUIContainer : MonoBehaviour
         public Vector2 customPivotPoint;
 
         private Matrix4x4 currentMatrix=Matrix4x4.identity;
+        // Begin/End pairs of the same settings nest (a root or slider rotates, then iterates its
+        // children): only the outermost pair rotates and restores.
+        private int rotateDepth;
         /// <summary>
         /// Saves the current GUI.matrix and rotates about the pivot given in screen coordinates;
         /// RotateEnd must follow to restore it.
         /// </summary>
         public void RotateBegin(Rect position,Vector2 screenPosition)
         {
-            if (!useRotation)
+            if (!useRotation || rotateDepth++ > 0)
             {
                 return;
             }
             currentMatrix = GUI.matrix;
+            position = new Rect(0, 0, position.width, position.height);
 
             Vector2 pivotPoint =customPivotPoint;
 
@@ -713,7 +717,7 @@ public class XGUIContainer : MonoBehaviour
         /// </summary>
         public void RotateEnd()
         {
-            if (!useRotation)
+            if (!useRotation || --rotateDepth > 0)
             {
                 return;
             }

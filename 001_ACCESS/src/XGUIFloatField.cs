@@ -65,7 +65,7 @@ public class XGUIFloatField : XGUITextField {
             shadowBoxPosition.yMin += shadowSettings.shadowOffset.y;
             GUI.enabled = false;
             GUI.Label(shadowBoxPosition,shadowSettings.shadowGuiContent, style ?? GUI.skin.textField);
-            GUI.enabled = true;
+            GUI.enabled = guiEnabledInHierarchy;
             GUI.color = colorPrevious;
         }
 

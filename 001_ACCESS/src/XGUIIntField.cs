@@ -57,7 +57,7 @@ public class XGUIIntField : XGUITextField
             shadowBoxPosition.yMin += shadowSettings.shadowOffset.y;
             GUI.enabled = false;
             GUI.Label(shadowBoxPosition, shadowSettings.shadowGuiContent, style ?? GUI.skin.textField);
-            GUI.enabled = true;
+            GUI.enabled = guiEnabledInHierarchy;
             GUI.color = colorPrevious;
         }
         // Displays fieldValue rather than the raw text, so text edits reach fieldValue only

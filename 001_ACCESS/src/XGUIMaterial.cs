@@ -33,7 +33,7 @@ public class XGUIMaterial : XGUIContainer
             if (useOnlyGuiRepaint && current.type!=EventType.Repaint)
             {
                 GUI.BeginGroup(position);
-                IterateContainers(current, this);
+                IterateContainers(current, this, false);
                 GUI.EndGroup();
                 return;
             }

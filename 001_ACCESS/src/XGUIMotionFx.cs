@@ -67,8 +67,7 @@ public class XGUIMotionFx : MonoBehaviour
                     XGUIContainer observeTarget = target.containers[i];
                     if (observeTarget != null)
                     {
-                        // The restore indexes the saved list by container index, so the saved list
-                        // lines up only when no container was null at capture time.
+                        // The saved list holds one entry per container index, null ones included.
                         observeTarget.containerSettings.position.SetRect(cnt.Value[i]);
                     }
                 }
@@ -217,10 +216,8 @@ public class XGUIMotionFx : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             XGUIContainer cnt = target.containers[i];
-            if (cnt != null)
-            {
-                targetSettings.Add(cnt.containerSettings.position.GetRect());
-            }
+            // An entry for a null container too, so the list is indexed like the containers.
+            targetSettings.Add(cnt != null ? cnt.containerSettings.position.GetRect() : new Rect());
         }
 
         AppieranceData.Add(target, targetSettings);
@@ -307,10 +304,7 @@ public class XGUIMotionFx : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             XGUIContainer cnt = target.containers[i];
-            if (cnt != null)
-            {
-                targetSettings.Add(cnt.guiColor);
-            }
+            targetSettings.Add(cnt != null ? cnt.guiColor : Color.clear);
         }
 
         AlphaData.Add(target, targetSettings);

@@ -51,7 +51,9 @@ public class XGUIPasswordField : XGUILabel
             // offset (2, 2) on a 100×20 field gives x + 2 and width 98.
             position2.xMin += shadowSettings.shadowOffset.x;
             position2.yMin += shadowSettings.shadowOffset.y;
-            GUI.PasswordField(position2, shadowSettings.shadowGuiContent.text, this._mask, this.maxPasswordLenght,
+            // A label with the masked text: a second password field would take a control ID at
+            // Repaint only, shifting the IDs of this field and every later control.
+            GUI.Label(position2, new GUIContent(new string(this._mask, shadowSettings.shadowGuiContent.text.Length)),
                                 (gUIStyle != null) ? gUIStyle : GUI.skin.textField);
             GUI.color = oldColor;
         }

@@ -166,7 +166,9 @@ public class XGUIScrollViewMobile : XGUIContainer
             return;
         }
 
-        EventType eventType = current.GetTypeForControl(controlID);
+        // Unfiltered, so a drag that began on a child control (which took the hot control on its
+        // press) can still take it over and scroll; the release is checked against hotControl.
+        EventType eventType = current.type;
 
         switch (eventType)
         {
@@ -179,8 +181,6 @@ public class XGUIScrollViewMobile : XGUIContainer
                     OnDrag = false;
                     _scrollPositionButtonDown = scrollPosition;
                     _mousePositionButtonDown = current.mousePosition;
-
-                    GUIUtility.hotControl = controlID;
                 }
                 break;
             case EventType.MouseUp:
@@ -239,8 +239,6 @@ public class XGUIScrollViewMobile : XGUIContainer
     {
         OnDrag = true;
         float speed = slidingMode == SlidingMode.vertical ? _currentDelta.y * (1.0f / Time.deltaTime) : _currentDelta.x * (1.0f / Time.deltaTime);
-
-        speed *= -1;
         float time = Mathf.Abs(speed) / maxPixelsPerSecond;
         float endTime = Time.realtimeSinceStartup + time;
 

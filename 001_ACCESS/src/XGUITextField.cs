@@ -56,10 +56,9 @@ public class XGUITextField : XGUILabel
 
                 GUI.enabled = false;
                 GUI.Label(rect, shadowSettings.shadowGuiContent, style ?? GUI.skin.textField);
-                GUI.enabled = true;
+                GUI.enabled = guiEnabledInHierarchy;
 
                 GUI.color = cachedGuiColor;
-                GUI.color = Color.white;
             }
 
             var shadowGuiContent = shadowSettings.shadowGuiContent;

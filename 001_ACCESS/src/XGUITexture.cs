@@ -40,7 +40,7 @@ public class XGUITexture : XGUIContainer
                 // реагируем только на репейнты
                 GUI.BeginGroup(position);
 
-                IterateContainers(current, this, true);
+                IterateContainers(current, this, false);
 
                 GUI.EndGroup();
             }

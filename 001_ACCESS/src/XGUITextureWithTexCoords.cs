@@ -37,7 +37,7 @@ public class XGUITextureWithTexCoords : XGUIContainer
                 // реагируем только на репейнты
                 GUI.BeginGroup(position);
 
-                IterateContainers(current, this, true);
+                IterateContainers(current, this, false);
 
                 GUI.EndGroup();
             }

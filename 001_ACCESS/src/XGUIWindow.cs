@@ -45,8 +45,13 @@ public class XGUIWindow : XGUIContainer
 
         if (owner == null || isInsideParentContainer)
         {
-            // The returned rect is stored so a dragged window keeps its place.
-            containerSettings.position.SetRect(GUI.Window(containerId, position, Window, guiContent, style));
+            // The returned rect is stored so a dragged window keeps its place, in the units (pixels
+            // or percent of the owner) and from the anchor the position is kept in.
+            Rect moved = GUI.Window(containerId, position, Window, guiContent, style);
+            Rect ownerRect = owner != null ? owner.containerSettings.GetLastCalculatedPosition() : new Rect(0, 0, Screen.width, Screen.height);
+            Vector2 anchor = XGUI.Helpers.Extentions.CalculateXGUILayouts(new Rect(0, 0, moved.width, moved.height), containerSettings.layoutAnchor, ownerRect).position;
+            containerSettings.position.x.value = (moved.x - anchor.x) * (containerSettings.position.x.inPercents ? 100f / ownerRect.width : 1f);
+            containerSettings.position.y.value = (moved.y - anchor.y) * (containerSettings.position.y.inPercents ? 100f / ownerRect.height : 1f);
         }
 	}
 
@@ -55,8 +60,9 @@ public class XGUIWindow : XGUIContainer
 
     private void Window(int id)
     {
-        IterateContainers(Event.current, this, true);
-        // DragWindow comes last so the children get events first.
-        GUI.DragWindow(containerSettings.GetLastCalculatedPosition());
+        // GUI.Window already runs this in window space, so no group of its own is opened.
+        IterateContainers(Event.current, this, false);
+        // DragWindow comes last so the children get events first; the whole window drags.
+        GUI.DragWindow(new Rect(0, 0, containerSettings.GetLastCalculatedPosition().width, containerSettings.GetLastCalculatedPosition().height));
     }
 }

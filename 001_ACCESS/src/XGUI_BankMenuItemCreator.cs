@@ -59,8 +59,8 @@ public class XGUI_BankMenuItemCreator : MonoBehaviour
 
                     go.transform.parent = sourceContainer.transform.parent;
 
-                    // Row order follows table order: row i gets drawing order i.
-                    go.GetComponent<XGUIContainer>().containerSettings.drawingOrder = i;
+                    // Row order follows table order: row i gets drawing order i + 1 (0 counts as unset).
+                    go.GetComponent<XGUIContainer>().containerSettings.drawingOrder = i + 1;
                 }
             }
         }

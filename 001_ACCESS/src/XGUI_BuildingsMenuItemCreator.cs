@@ -75,7 +75,7 @@ public class XGUI_BuildingsMenuItemCreator : MonoBehaviour
 
                     go.transform.parent = sourceContainer.transform.parent;
 
-                    go.GetComponent<XGUIContainer>().containerSettings.drawingOrder = i;
+                    go.GetComponent<XGUIContainer>().containerSettings.drawingOrder = i + 1;
 
                     // The image is looked up after the fields are copied, because the match uses
                     // the copied NameEng.

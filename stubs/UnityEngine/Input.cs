@@ -36,6 +36,9 @@ namespace UnityEngine
         public static void ReleaseMouse(int button) => Queue(InputEventKind.MouseUp, button, KeyCode.Mouse0 + button);
         public static void PressKey(KeyCode key) => Queue(InputEventKind.KeyDown, 0, key);
         public static void ReleaseKey(KeyCode key) => Queue(InputEventKind.KeyUp, 0, key);
+        /// <summary>The key that types the character, pressed (or released) with the character set.</summary>
+        public static void PressKey(char character) => Queue(InputEventKind.KeyDown, 0, KeyFor(character), character);
+        public static void ReleaseKey(char character) => Queue(InputEventKind.KeyUp, 0, KeyFor(character), character);
         /// <summary>KeyDown + KeyUp per character, with the character set.</summary>
         public static void TypeText(string text)
         {

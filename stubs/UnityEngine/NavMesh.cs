@@ -50,6 +50,9 @@ namespace UnityEngine
             return false;
         }
 
+        /// <summary>Disabled or deactivated, the agent leaves the navmesh and loses its path.</summary>
+        internal override void RefreshEngine() { if (!isActiveAndEnabled) _hasPath = false; }
+
         internal void Tick(float dt)
         {
             velocity = Vector3.zero;

@@ -110,7 +110,7 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         /// <summary>Nothing is rendered.</summary>
-        public bool SetPass(int pass) => true;
+        public bool SetPass(int pass) { GL.material = name; return true; }
     }
 
     public class Mesh : Object
@@ -304,9 +304,22 @@ namespace UnityEngine
         public static void LoadOrtho() { }
         public static void LoadPixelMatrix() { }
         public static void MultMatrix(Matrix4x4 m) => modelview = modelview * m;
+        // The material of the last SetPass and the extent of the vertices and texture coordinates since Begin.
+        internal static string material = "";
+        static Rect _extent, _uv;
         public static void Begin(int mode) { GL.mode = mode; vertexCount = 0; }
-        public static void End() => mode = -1;
-        public static void Vertex3(float x, float y, float z) { lastVertex = new Vector3(x, y, z); vertexCount++; }
+        public static void End()
+        {
+            if (mode == QUADS && vertexCount > 0)
+                GUI.RecordGL(_extent, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} uv {1:0.##}x{2:0.##}", material, _uv.width, _uv.height));
+            mode = -1;
+        }
+        public static void Vertex3(float x, float y, float z)
+        {
+            _extent = vertexCount++ == 0 ? new Rect(x, y, 0, 0) : Rect.MinMaxRect(Math.Min(_extent.xMin, x), Math.Min(_extent.yMin, y), Math.Max(_extent.xMax, x), Math.Max(_extent.yMax, y));
+            _uv = vertexCount == 1 ? new Rect(texCoord.x, texCoord.y, 0, 0) : Rect.MinMaxRect(Math.Min(_uv.xMin, texCoord.x), Math.Min(_uv.yMin, texCoord.y), Math.Max(_uv.xMax, texCoord.x), Math.Max(_uv.yMax, texCoord.y));
+            lastVertex = new Vector3(x, y, z);
+        }
         public static void Vertex(Vector3 v) => Vertex3(v.x, v.y, v.z);
         public static void TexCoord2(float x, float y) => texCoord = new Vector2(x, y);
         public static void Color(UnityEngine.Color c) => color = c;

@@ -106,7 +106,7 @@ namespace UnityEngine
             if (!IsRepaint) return;
             Rect abs = new Rect(r.x + _offset.x, r.y + _offset.y, r.width, r.height);
             Rect vis = Intersect(abs, _clip);
-            bool clipped = vis.x != abs.x || vis.y != abs.y || vis.width != abs.width || vis.height != abs.height;
+            bool clipped = vis.width < abs.width - 0.01f || vis.height < abs.height - 0.01f;
             Matrix4x4 m = matrix;
             float xMin = float.MaxValue, yMin = float.MaxValue, xMax = float.MinValue, yMax = float.MinValue;
             for (int i = 0; i < 4; i++)
@@ -116,7 +116,8 @@ namespace UnityEngine
                 xMin = System.Math.Min(xMin, sx); xMax = System.Math.Max(xMax, sx);
                 yMin = System.Math.Min(yMin, sy); yMax = System.Math.Max(yMax, sy);
             }
-            string s = (enabled ? "" : " disabled") + (clipped ? " clipped" : "") + (state != null ? " " + state : "");
+            string s = (enabled ? "" : " disabled") + (clipped ? " clipped" : "") + (RenderTexture.active != null ? " to-texture" : "")
+                + (state != null ? " " + state : "");
             GUIDrawList.Items.Add(new GUIDrawItem
             {
                 kind = kind,
@@ -125,6 +126,15 @@ namespace UnityEngine
                 color = color,
                 state = s.Trim(),
             });
+        }
+
+        /// <summary>GL quads drawn during a Repaint (GL.End) are listed like the controls, in GL.Color.</summary>
+        internal static void RecordGL(Rect r, string text)
+        {
+            Color keep = color;
+            color = GL.color;
+            Record("GLQuads", r, text);
+            color = keep;
         }
 
         static string Describe(GUIContent c)

@@ -21,12 +21,17 @@ namespace ACCESS.MultiLanguage
         }
 
         /// <summary>
-        /// Returns the current field, so the asset stays null after construction and the later
-        /// methods would throw.
+        /// Loads the asset by its name under Resources; a new empty one when there is none.
         /// </summary>
         private PrefabLanguageService LoadOrCreateAsset()
         {
-            return asset;
+            PrefabLanguageService loaded = (PrefabLanguageService)Resources.Load(System.IO.Path.GetFileNameWithoutExtension(assetPath));
+            if (loaded == null)
+            {
+                loaded = ScriptableObject.CreateInstance<PrefabLanguageService>();
+                loaded.languages = new List<SupportLanguages>();
+            }
+            return loaded;
         }
 
         public List<SupportLanguages> LoadLangData()
