@@ -10,15 +10,12 @@ namespace UnityEngine
     {
         /// <summary>Seconds; settable here so the host can make clips.</summary>
         public float length { get; set; }
-        public float frameRate { get; set; } = 60;
         public WrapMode wrapMode { get; set; }
         public AnimationClip() { }
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
     }
 
-    public class TrackedReference { }
-
-    public class AnimationState : TrackedReference
+    public class AnimationState
     {
         internal AnimationState(AnimationClip clip, string name) { this.clip = clip; this.name = name; wrapMode = clip.wrapMode; }
         public AnimationClip clip { get; }
@@ -27,10 +24,8 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public float time { get; set; }
         public float speed { get; set; } = 1;
-        public float weight { get; set; } = 1;
         public WrapMode wrapMode { get; set; }
         public float length => clip.length;
-        public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
     }
 
     /// <summary>Playing states advance by speed*deltaTime each frame; a non-looping state that passes its end
@@ -52,8 +47,6 @@ namespace UnityEngine
             _states.Add(new AnimationState(clip, newName));
             if (this.clip == null) this.clip = clip;
         }
-        public void RemoveClip(string clipName) => _states.RemoveAll(s => s.name == clipName);
-        public int GetClipCount() => _states.Count;
         public AnimationState this[string name] => _states.FirstOrDefault(s => s.name == name);
         public IEnumerator GetEnumerator() => _states.ToArray().GetEnumerator();
 
@@ -76,8 +69,6 @@ namespace UnityEngine
         }
         public void Stop() { foreach (AnimationState s in _states) { s.enabled = false; s.time = 0; } }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
-        public void Rewind() { foreach (AnimationState s in _states) s.time = 0; }
-        public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
 
         internal void Tick(float dt)
         {

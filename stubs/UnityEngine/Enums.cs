@@ -1,11 +1,11 @@
 // Part of the stand-in for the Unity engine: enums (Unity's numeric values).
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+    public enum HideFlags { DontSave = 4, HideAndDontSave = 13 }
     public enum Space { World = 0, Self = 1 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7 }
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+    public enum RenderTextureFormat { Default = 7 }
+    public enum WrapMode { Loop = 2, Default = 0, ClampForever = 8 }
     public enum InputEventKind { MouseMove, MouseDown, MouseUp, KeyDown, KeyUp }
 
     public enum SystemLanguage

@@ -24,15 +24,12 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public Transform transform => _transform;
         public GameObject gameObject => this;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && !_destroyed && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy);
-        [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
         /// <summary>False for prefab assets and destroyed objects: only scene objects get messages.</summary>
         internal bool inScene => !_destroyed && !_transform.root.gameObject._prefabAsset;
-        public bool CompareTag(string t) => tag == t;
 
         /// <summary>OnEnable/OnDisable in the subtree; deactivation stops the subtree's coroutines. A repeated call is a no-op.</summary>
         public void SetActive(bool value)
@@ -63,8 +60,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => _components.FirstOrDefault(c => type.IsInstanceOfType(c) && IsAlive(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string type) => _components.FirstOrDefault(c => c.GetType().Name == type && IsAlive(c));
-        public Component[] GetComponents(Type type) => Typed<Component>(type, _components.Where(c => type.IsInstanceOfType(c) && IsAlive(c)));
         public T[] GetComponents<T>() => Typed<T>(typeof(T), _components.Where(c => c is T && IsAlive(c)));
 
         /// <summary>Self and descendants (active ones unless includeInactive), depth first.</summary>
@@ -80,17 +75,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Typed<T>(typeof(T), Tree(includeInactive).SelectMany(g => g._components).Where(c => c is T && IsAlive(c)));
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>
-            Typed<Component>(type, Tree(includeInactive).SelectMany(g => g._components).Where(c => type.IsInstanceOfType(c) && IsAlive(c)));
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = _transform; t != null; t = t.parent)
-            {
-                Component c = t.gameObject.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default(T);
-        }
 
         /// <summary>An array whose runtime element type is the asked type, so it casts like Unity's.</summary>
         static T[] Typed<T>(Type type, IEnumerable<Component> items)
@@ -106,17 +90,14 @@ namespace UnityEngine
         public Animation animation => GetComponent<Animation>();
         public Camera camera => GetComponent<Camera>();
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) =>
             Messages.Send(new[] { this }, methodName, value, options);
         public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
         public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) =>
             Messages.Send(Tree(false).ToArray(), methodName, parameter, options);
-        public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
@@ -140,10 +121,6 @@ namespace UnityEngine
             }
             return Engine.GameObjects.FirstOrDefault(g => IsAlive(g) && g.inScene && g.activeInHierarchy && g.name == name);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.GameObjects.Where(g => IsAlive(g) && g.inScene && g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -153,35 +130,20 @@ namespace UnityEngine
         public Transform transform => _gameObject?.transform;
         public override string name { get => _gameObject?.name; set { if (_gameObject != null) _gameObject.name = value; } }
         public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
-        public bool CompareTag(string t) => _gameObject.tag == t;
 
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(string type) => _gameObject.GetComponent(type);
-        public Component[] GetComponents(Type type) => _gameObject.GetComponents(type);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public Component GetComponentInChildren(Type type) => _gameObject.GetComponentInChildren(type);
         public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => _gameObject.GetComponentsInChildren(type, includeInactive);
-        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
 
         public Renderer renderer => _gameObject.renderer;
         public Collider collider => _gameObject.collider;
         public Animation animation => _gameObject.animation;
         public Camera camera => _gameObject.camera;
 
-        public void SendMessage(string methodName) => _gameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => _gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => _gameObject.SendMessage(methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName) => _gameObject.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object parameter) => _gameObject.BroadcastMessage(methodName, parameter);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => _gameObject.BroadcastMessage(methodName, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => _gameObject.BroadcastMessage(methodName, parameter, options);
-        public void SendMessageUpwards(string methodName) => _gameObject.SendMessageUpwards(methodName);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => _gameObject.SendMessageUpwards(methodName, options);
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessageUpwards(methodName, value, options);
 
         /// <summary>Engine components copy their own state in Instantiate; map turns references into the copy's.</summary>
         internal virtual void CopyFrom(Component src, Func<object, object> map) { }
@@ -209,15 +171,10 @@ namespace UnityEngine
         internal bool _awoken, _onEnabled, _started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => Coroutines.Start(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value) => Coroutines.StartByName(this, methodName, value);
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.name == methodName);
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
         public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
-
-        public static void print(object message) => Debug.Log(message);
 
         internal override void CopyFrom(Component src, Func<object, object> map)
         {

@@ -29,7 +29,6 @@ namespace UnityEngine
         /// <summary>Inside from xMin/yMin inclusive to xMax/yMax exclusive.</summary>
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public bool Contains(Vector3 p) => Contains(new Vector2(p.x, p.y));
-        public bool Contains(Vector3 p, bool allowInverse) => allowInverse ? Ordered(this).Contains(p) : Contains(p);
 
         static Rect Ordered(Rect r)
         {
@@ -59,8 +58,6 @@ namespace UnityEngine
         public Vector3 max { get => _center + _extents; set => SetMinMax(min, value); }
         public void SetMinMax(Vector3 min, Vector3 max) { _extents = (max - min) * 0.5f; _center = min + _extents; }
         public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-        public void Expand(float amount) { _extents += new Vector3(amount, amount, amount) * 0.5f; }
 
         /// <summary>Inclusive on all faces.</summary>
         public bool Contains(Vector3 p)
@@ -74,8 +71,6 @@ namespace UnityEngine
             Vector3 a = min, b = max, oa = o.min, ob = o.max;
             return a.x <= ob.x && b.x >= oa.x && a.y <= ob.y && b.y >= oa.y && a.z <= ob.z && b.z >= oa.z;
         }
-        public float SqrDistance(Vector3 p) => (ClosestPoint(p) - p).sqrMagnitude;
-        public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
 
         /// <summary>Slab test; distance 0 when the origin is inside.</summary>
         public bool IntersectRay(Ray ray, out float distance)
@@ -101,7 +96,6 @@ namespace UnityEngine
             distance = (float)Math.Max(0, tmin);
             return true;
         }
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
 
         public static bool operator ==(Bounds a, Bounds b) => a._center == b._center && a._extents == b._extents;
         public static bool operator !=(Bounds a, Bounds b) => !(a == b);
@@ -125,11 +119,9 @@ namespace UnityEngine
         Vector3 _normal;
         float _distance;
         public Plane(Vector3 inNormal, Vector3 inPoint) { _normal = inNormal.normalized; _distance = -Vector3.Dot(_normal, inPoint); }
-        public Plane(Vector3 inNormal, float d) { _normal = inNormal.normalized; _distance = d; }
         public Vector3 normal { get => _normal; set => _normal = value; }
         public float distance { get => _distance; set => _distance = value; }
         public float GetDistanceToPoint(Vector3 p) => Vector3.Dot(_normal, p) + _distance;
-        public bool GetSide(Vector3 p) => GetDistanceToPoint(p) > 0;
         /// <summary>enter: distance along the ray to the plane; false when parallel or behind the origin.</summary>
         public bool Raycast(Ray ray, out float enter)
         {
@@ -178,19 +170,8 @@ namespace UnityEngine
         }
         public int length => _keys.Length;
         public Keyframe this[int i] => _keys[i];
-        public int AddKey(float time, float value)
-        {
-            var list = new System.Collections.Generic.List<Keyframe>(_keys) { new Keyframe(time, value) };
-            keys = list.ToArray();
-            return Array.FindIndex(_keys, k => k.time == time);
-        }
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float t = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, t), new Keyframe(timeEnd, valueEnd, t, 0));
-        }
 
         public float Evaluate(float time)
         {

@@ -39,16 +39,6 @@ namespace UnityEngine
         /// <summary>The key that types the character, pressed (or released) with the character set.</summary>
         public static void PressKey(char character) => Queue(InputEventKind.KeyDown, 0, KeyFor(character), character);
         public static void ReleaseKey(char character) => Queue(InputEventKind.KeyUp, 0, KeyFor(character), character);
-        /// <summary>KeyDown + KeyUp per character, with the character set.</summary>
-        public static void TypeText(string text)
-        {
-            foreach (char c in text)
-            {
-                KeyCode k = KeyFor(c);
-                Queue(InputEventKind.KeyDown, 0, k, c);
-                Queue(InputEventKind.KeyUp, 0, k, c);
-            }
-        }
 
         static KeyCode KeyFor(char c)
         {
@@ -75,7 +65,6 @@ namespace UnityEngine
             }
             _down.Clear();
             _up.Clear();
-            inputString = "";
             Vector3 start = _mouse;
             foreach (InputEvent e in FrameEvents)
             {
@@ -83,7 +72,6 @@ namespace UnityEngine
                 else if (e.kind == InputEventKind.MouseDown || e.kind == InputEventKind.KeyDown)
                 {
                     if (_held.Add(e.key)) _down.Add(e.key);
-                    if (e.kind == InputEventKind.KeyDown && e.character != '\0') inputString += e.character;
                 }
                 else if (_held.Remove(e.key)) _up.Add(e.key);
             }
@@ -96,14 +84,10 @@ namespace UnityEngine
             FrameEvents = new List<InputEvent>();
             _mouse = _mouseDelta = Vector3.zero;
             _held.Clear(); _down.Clear(); _up.Clear();
-            inputString = "";
         }
 
         /// <summary>Pixels, bottom-left origin.</summary>
         public static Vector3 mousePosition => _mouse;
-        public static string inputString { get; private set; } = "";
-        public static bool anyKey => _held.Count > 0;
-        public static bool anyKeyDown => _down.Count > 0;
         public static bool GetMouseButton(int button) => _held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => _down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => _up.Contains(KeyCode.Mouse0 + button);

@@ -21,12 +21,7 @@ namespace UnityEngine
         public float height { get; set; } = 2;
         public int avoidancePriority { get; set; } = 50;
         public float stoppingDistance { get; set; }
-        public float angularSpeed { get; set; } = 120;
-        public float acceleration { get; set; } = 8;
         public bool updateRotation { get; set; } = true;
-        public Vector3 velocity { get; private set; }
-        public bool hasPath => _hasPath;
-        public bool pathPending => false;
         public Vector3 destination { get => _destination; set => SetDestination(value); }
         /// <summary>Straight distance left; Infinity before any destination was set.</summary>
         public float remainingDistance => _hasPath ? Vector3.Distance(transform.position, _destination) : (_everSet ? 0 : Mathf.Infinity);
@@ -40,8 +35,6 @@ namespace UnityEngine
         }
         public void Stop() => _stopped = true;
         public void Resume() => _stopped = false;
-        public void ResetPath() => _hasPath = false;
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
 
         /// <summary>Open field: nothing blocks; the hit is the target point.</summary>
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
@@ -55,7 +48,6 @@ namespace UnityEngine
 
         internal void Tick(float dt)
         {
-            velocity = Vector3.zero;
             if (!_hasPath || _stopped) return;
             Vector3 pos = transform.position, to = _destination - pos;
             float left = to.magnitude;
@@ -66,7 +58,6 @@ namespace UnityEngine
                 return;
             }
             float step = Math.Min(speed * dt, left - stoppingDistance);
-            velocity = to / left * (dt > 0 ? step / dt : 0);
             transform.position = pos + to / left * step;
             Vector3 flat = new Vector3(to.x, 0, to.z);
             if (updateRotation && flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
@@ -77,7 +68,7 @@ namespace UnityEngine
             base.CopyFrom(src, map);
             NavMeshAgent a = (NavMeshAgent)src;
             speed = a.speed; radius = a.radius; height = a.height; avoidancePriority = a.avoidancePriority;
-            stoppingDistance = a.stoppingDistance; angularSpeed = a.angularSpeed; acceleration = a.acceleration; updateRotation = a.updateRotation;
+            stoppingDistance = a.stoppingDistance; updateRotation = a.updateRotation;
         }
     }
 }

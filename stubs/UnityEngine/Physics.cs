@@ -66,37 +66,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        internal override Bounds LocalBox => new Bounds(center, Vector3.one * radius * 2);
-        public override Bounds bounds => BoundsUtil.ToWorld(transform, LocalBox);
-        internal override void CopyFrom(Component src, Func<object, object> map)
-        {
-            base.CopyFrom(src, map);
-            center = ((SphereCollider)src).center;
-            radius = ((SphereCollider)src).radius;
-        }
-    }
-
-    /// <summary>Box of its mesh's bounds, or of size (for the host) when it has no mesh.</summary>
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        internal override Bounds LocalBox => sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, size);
-        public override Bounds bounds => BoundsUtil.ToWorld(transform, LocalBox);
-        internal override void CopyFrom(Component src, Func<object, object> map)
-        {
-            base.CopyFrom(src, map);
-            sharedMesh = ((MeshCollider)src).sharedMesh;
-            convex = ((MeshCollider)src).convex;
-            size = ((MeshCollider)src).size;
-        }
-    }
-
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
@@ -117,10 +86,5 @@ namespace UnityEngine
             hitInfo = hits.FirstOrDefault();
             return hits.Length > 0;
         }
-        public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, distance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out _, distance, layerMask);
     }
 }

@@ -23,14 +23,10 @@ namespace UnityEngine
             base.height = height;
             _pixels = Enumerable.Repeat(fill, Math.Max(1, width * height)).ToArray();
         }
-        public static Texture2D whiteTexture { get; } = new Texture2D(4, 4, Color.white);
-        public static Texture2D blackTexture { get; } = new Texture2D(4, 4, Color.black);
         int Index(int x, int y) => Mathf.Clamp(y, 0, Math.Max(0, height - 1)) * width + Mathf.Clamp(x, 0, Math.Max(0, width - 1));
         /// <summary>Coordinates outside the image are clamped to its edge.</summary>
         public Color GetPixel(int x, int y) => width * height == 0 ? _pixels[0] : _pixels[Index(x, y)];
         public void SetPixel(int x, int y, Color c) { if (width * height > 0) _pixels[Index(x, y)] = c; }
-        public Color[] GetPixels() => (Color[])_pixels.Clone();
-        public void SetPixels(Color[] colors) => Array.Copy(colors, _pixels, Math.Min(colors.Length, _pixels.Length));
         public void Apply() { }
     }
 
@@ -49,9 +45,6 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
         bool _created;
         public bool Create() => _created = true;
-        public bool IsCreated() => _created;
-        public void Release() => _created = false;
-        public void DiscardContents() { }
     }
 
     public class Shader : Object
@@ -64,7 +57,6 @@ namespace UnityEngine
             if (!_shaders.TryGetValue(name, out Shader s) || !IsAlive(s)) _shaders[name] = s = new Shader(name);
             return s;
         }
-        public bool isSupported => true;
     }
 
     /// <summary>Named colour/float/texture properties; HasProperty answers for the properties it was made with.</summary>
@@ -95,18 +87,13 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public int passCount => 1;
         public bool HasProperty(string propertyName) => _declared.Contains(propertyName);
         public void SetColor(string propertyName, Color color) => _values[propertyName] = color;
         public Color GetColor(string propertyName) => _values.TryGetValue(propertyName, out object v) && v is Color c ? c : Color.clear;
         public void SetFloat(string propertyName, float value) => _values[propertyName] = value;
         public float GetFloat(string propertyName) => _values.TryGetValue(propertyName, out object v) && v is float f ? f : 0;
-        public void SetInt(string propertyName, int value) => SetFloat(propertyName, value);
-        public int GetInt(string propertyName) => (int)GetFloat(propertyName);
         public void SetTexture(string propertyName, Texture texture) => _values[propertyName] = texture;
         public Texture GetTexture(string propertyName) => _values.TryGetValue(propertyName, out object v) ? v as Texture : null;
-        public void SetVector(string propertyName, Vector4 vector) => _values[propertyName] = vector;
-        public Vector4 GetVector(string propertyName) => _values.TryGetValue(propertyName, out object v) && v is Vector4 x ? x : Vector4.zero;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         /// <summary>Nothing is rendered.</summary>
@@ -115,26 +102,12 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        Vector3[] _vertices = new Vector3[0];
         public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
-        public Vector3[] vertices { get => (Vector3[])_vertices.Clone(); set { _vertices = (Vector3[])value.Clone(); RecalculateBounds(); } }
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public int[] triangles { get; set; } = new int[0];
-        public int vertexCount => _vertices.Length;
-        public void RecalculateBounds()
-        {
-            if (_vertices.Length == 0) { bounds = new Bounds(); return; }
-            Bounds b = new Bounds(_vertices[0], Vector3.zero);
-            foreach (Vector3 v in _vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals() { }
     }
 
     public class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
         internal override void CopyFrom(Component src, Func<object, object> map) { sharedMesh = ((MeshFilter)src).sharedMesh; }
     }
 
@@ -171,8 +144,6 @@ namespace UnityEngine
             }
             set => _shared = value;
         }
-        public Material[] sharedMaterials { get => _shared == null ? new Material[0] : new[] { _shared }; set => _shared = value.FirstOrDefault(); }
-        public Material[] materials { get => material == null ? new Material[0] : new[] { material }; set => _shared = value.FirstOrDefault(); }
         /// <summary>World box of the MeshFilter's mesh (a unit cube without one).</summary>
         public Bounds bounds
         {
@@ -197,12 +168,8 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000;
-        public float depth { get; set; }
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0);
-        public RenderTexture targetTexture { get; set; }
-        public int cullingMask { get; set; } = -1;
-        /// <summary>The screen (or the target texture) in pixels.</summary>
-        public Rect pixelRect => targetTexture != null ? new Rect(0, 0, targetTexture.width, targetTexture.height) : new Rect(0, 0, Screen.width, Screen.height);
+        /// <summary>The screen in pixels.</summary>
+        public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
         public float pixelWidth => pixelRect.width;
         public float pixelHeight => pixelRect.height;
         public float aspect => pixelHeight > 0 ? pixelWidth / pixelHeight : 1;
@@ -212,8 +179,6 @@ namespace UnityEngine
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main => Enabled().FirstOrDefault(c => c.gameObject.tag == "MainCamera");
         public static Camera[] allCameras => Enabled().ToArray();
-        public static Camera current => null;
-        public void Render() { }
 
         float TanHalf => (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
@@ -234,18 +199,6 @@ namespace UnityEngine
             float z = Math.Abs(v.z) < 1e-6f ? 1e-6f : v.z;
             float nx = v.x / (z * TanHalf * aspect), ny = v.y / (z * TanHalf);
             return new Vector3(r.x + (nx + 1) * 0.5f * r.width, r.y + (ny + 1) * 0.5f * r.height, v.z);
-        }
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
-        }
-        /// <summary>The point z units in front of the camera under a pixel.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            float nx = 2 * (position.x - r.x) / r.width - 1, ny = 2 * (position.y - r.y) / r.height - 1;
-            return transform.position + transform.rotation * new Vector3(nx * TanHalf * aspect * position.z, ny * TanHalf * position.z, position.z);
         }
 
         /// <summary>Left, right, bottom, top, near, far; normals point inside.</summary>
@@ -268,7 +221,6 @@ namespace UnityEngine
             base.CopyFrom(src, map);
             Camera c = (Camera)src;
             fieldOfView = c.fieldOfView; nearClipPlane = c.nearClipPlane; farClipPlane = c.farClipPlane;
-            depth = c.depth; backgroundColor = c.backgroundColor; targetTexture = c.targetTexture; cullingMask = c.cullingMask;
         }
     }
 
@@ -292,18 +244,14 @@ namespace UnityEngine
     /// <summary>Immediate-mode drawing: nothing is drawn; the values given are kept.</summary>
     public static class GL
     {
-        public const int LINES = 1, TRIANGLES = 4, TRIANGLE_STRIP = 5, QUADS = 7;
+        public const int QUADS = 7;
         static readonly Stack<Matrix4x4> _stack = new Stack<Matrix4x4>();
         public static Matrix4x4 modelview { get; set; } = Matrix4x4.identity;
         internal static UnityEngine.Color color = UnityEngine.Color.white, clearColor;
         internal static int mode = -1, vertexCount;
-        internal static Vector3 lastVertex;
         internal static Vector2 texCoord;
         public static void PushMatrix() => _stack.Push(modelview);
         public static void PopMatrix() { if (_stack.Count > 0) modelview = _stack.Pop(); }
-        public static void LoadOrtho() { }
-        public static void LoadPixelMatrix() { }
-        public static void MultMatrix(Matrix4x4 m) => modelview = modelview * m;
         // The material of the last SetPass and the extent of the vertices and texture coordinates since Begin.
         internal static string material = "";
         static Rect _extent, _uv;
@@ -318,9 +266,7 @@ namespace UnityEngine
         {
             _extent = vertexCount++ == 0 ? new Rect(x, y, 0, 0) : Rect.MinMaxRect(Math.Min(_extent.xMin, x), Math.Min(_extent.yMin, y), Math.Max(_extent.xMax, x), Math.Max(_extent.yMax, y));
             _uv = vertexCount == 1 ? new Rect(texCoord.x, texCoord.y, 0, 0) : Rect.MinMaxRect(Math.Min(_uv.xMin, texCoord.x), Math.Min(_uv.yMin, texCoord.y), Math.Max(_uv.xMax, texCoord.x), Math.Max(_uv.yMax, texCoord.y));
-            lastVertex = new Vector3(x, y, z);
         }
-        public static void Vertex(Vector3 v) => Vertex3(v.x, v.y, v.z);
         public static void TexCoord2(float x, float y) => texCoord = new Vector2(x, y);
         public static void Color(UnityEngine.Color c) => color = c;
         public static void Clear(bool clearDepth, bool clearColor, UnityEngine.Color backgroundColor) { if (clearColor) GL.clearColor = backgroundColor; }
@@ -336,7 +282,5 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
         public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawIcon(Vector3 center, string name) { }
     }
 }

@@ -12,21 +12,17 @@ namespace UnityEngine
         internal static float levelLoadTime;
         /// <summary>Scaled seconds of the current frame (> 0 once frames run).</summary>
         public static float deltaTime { get; private set; } = 0.02f;
-        public static float unscaledDeltaTime { get; private set; } = 0.02f;
         public static float time => (float)_time;
         public static float timeSinceLevelLoad => (float)_time - levelLoadTime;
         /// <summary>Unscaled simulated seconds (frames times Host.frameTime), so runs are repeatable.</summary>
         public static float realtimeSinceStartup => (float)_realtime;
         public static float timeScale { get; set; } = 1;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         /// <summary>1 in the first frame, +1 per frame, the same for all OnGUI events of a frame.</summary>
         public static int renderedFrameCount { get; private set; }
-        public static int frameCount => renderedFrameCount;
 
         internal static void BeginFrame(float dt)
         {
             renderedFrameCount++;
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             _time += deltaTime;
             _realtime += dt;
@@ -37,7 +33,7 @@ namespace UnityEngine
             levelLoadTime = 0;
             renderedFrameCount = 0;
             timeScale = 1;
-            deltaTime = unscaledDeltaTime = Host.frameTime;
+            deltaTime = Host.frameTime;
         }
     }
 
@@ -55,8 +51,6 @@ namespace UnityEngine
         public static int width { get; set; } = 1024;
         public static int height { get; set; } = 768;
         public static bool fullScreen { get; set; }
-        public static float dpi => 96;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         /// <summary>The modes a display offers, smallest first.</summary>
         public static Resolution[] resolutions => new[] { (800, 600), (1024, 768), (1280, 720), (1920, 1080) }
             .Select(r => new Resolution { width = r.Item1, height = r.Item2, refreshRate = 60 }).ToArray();
@@ -69,22 +63,13 @@ namespace UnityEngine
         internal static void Reset() => SetResolution(1024, 768, false);
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, LinuxPlayer = 13 }
-
     public static class Application
     {
         public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static bool isWebPlayer => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         /// <summary>Index of the loaded scene in Host.RegisterScene order.</summary>
         public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; } = "";
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string persistentDataPath => AppContext.BaseDirectory;
 
         /// <summary>Loads a registered scene at the end of the current frame.</summary>
         public static void LoadLevel(string name)
@@ -93,7 +78,6 @@ namespace UnityEngine
             else Host.PendingLevel = name;
         }
         public static void ExternalEval(string script) => Host.ExternalEvalHandler?.Invoke(script);
-        public static void Quit() { }
     }
 
     public static class Debug
@@ -107,12 +91,6 @@ namespace UnityEngine
         public static void LogError(object message) => Write("Error: " + (message?.ToString() ?? "Null"));
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Write("Exception: " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
     }
 
     public static class Random
@@ -127,16 +105,6 @@ namespace UnityEngine
         public static float Range(float min, float max) => min + (max - min) * value;
         /// <summary>min..max-1; min when max &lt;= min.</summary>
         public static int Range(int min, int max) => max <= min ? min : _rng.Next(min, max);
-        public static Vector2 insideUnitCircle
-        {
-            get { double a = _rng.NextDouble() * 2 * Math.PI, r = Math.Sqrt(_rng.NextDouble()); return new Vector2((float)(r * Math.Cos(a)), (float)(r * Math.Sin(a))); }
-        }
-        public static Vector3 onUnitSphere
-        {
-            get { Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)).normalized; return v.sqrMagnitude > 0 ? v : Vector3.up; }
-        }
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(_rng.NextDouble(), 1.0 / 3);
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 
     /// <summary>Key/value settings kept in a plain "key=value" text file (PlayerPrefs.FilePath), loaded on first use.</summary>
@@ -164,19 +132,11 @@ namespace UnityEngine
         static string Unescape(string s) => s.Replace("\\r", "\r").Replace("\\n", "\n").Replace("\\\\", "\\");
 
         internal static void Unload() => _values = null;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out string v) ? v : defaultValue;
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0);
-        public static float GetFloat(string key, float defaultValue) =>
-            Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value ?? "";
-        public static void SetInt(string key, int value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-        public static void SetFloat(string key, float value) => Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static void Save()
         {
             if (string.IsNullOrEmpty(FilePath)) return;
@@ -191,11 +151,6 @@ namespace UnityEngine
         {
             if (Host.Resources.TryGetValue(path, out Object o) && Object.IsAlive(o)) return o;
             return Host.ResourceLoader?.Invoke(path) ?? ResourceFiles.Load(path);
-        }
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object o = Load(path);
-            return systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
         public static T Load<T>(string path) where T : Object => Load(path) as T;
         /// <summary>Assets stay in memory here; nothing to unload.</summary>

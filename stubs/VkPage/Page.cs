@@ -27,8 +27,6 @@ namespace VkPage
 		public Dictionary<string, string> Query { get; private set; }
 		/// <summary>The texts of the alerts shown.</summary>
 		public List<string> Alerts { get; private set; }
-		/// <summary>The votes asked for by each order box shown.</summary>
-		public List<string> OrderBoxes { get; private set; }
 		/// <summary>The player's style.visibility: "visible" or "hidden".</summary>
 		public string Visibility { get; private set; }
 
@@ -40,7 +38,6 @@ namespace VkPage
 			Query = data["query"].AsObject().ToDictionary(p => p.Key, p => (string)p.Value);
 			users = data["users"].AsArray();
 			Alerts = new List<string>();
-			OrderBoxes = new List<string>();
 			Visibility = "visible";
 		}
 
@@ -67,7 +64,6 @@ namespace VkPage
 			else if ((m = Regex.Match(js, @"votes: " + Literal + @"[\s\S]*VK\.callMethod\('showOrderBox'")).Success)
 			{
 				// The viewer closes the box without paying: no order is ever paid here.
-				OrderBoxes.Add(Unescape(m.Groups[1].Value));
 				Fire("onOrderCancel");
 			}
 			else if ((m = Regex.Match(js, @"VK\.addCallback\(" + Literal)).Success)

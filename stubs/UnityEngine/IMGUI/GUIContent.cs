@@ -12,19 +12,10 @@ namespace UnityEngine
 
         public GUIContent(string text) : this(text, null) { }
 
-        public GUIContent(Texture image) : this("", image) { }
-
         public GUIContent(string text, Texture image)
         {
             this.text = text;
             this.image = image;
-        }
-
-        public GUIContent(GUIContent src)
-        {
-            text = src.text;
-            image = src.image;
-            tooltip = src.tooltip;
         }
     }
 }
