@@ -110,10 +110,10 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys every object at once (scene change or host reset).</summary>
-        internal static void DestroyAll(bool keepDontDestroy, bool includeAssets)
+        internal static void DestroyAll(bool includeAssets)
         {
             foreach (GameObject g in GameObjects.ToArray())
-                if (Object.IsAlive(g) && g.transform.parent == null && (includeAssets || !g._prefabAsset) && !(keepDontDestroy && g._dontDestroyOnLoad))
+                if (Object.IsAlive(g) && g.transform.parent == null && (includeAssets || !g._prefabAsset))
                     DestroyNow(g);
             _destroyQueue.RemoveAll(p => !Object.IsAlive(p.Key));
             if (includeAssets)

@@ -9,7 +9,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> _components = new List<Component>();
-        internal bool _activeSelf = true, _prefabAsset, _dontDestroyOnLoad;
+        internal bool _activeSelf = true, _prefabAsset;
         readonly Transform _transform;
 
         public GameObject() : this("New Game Object") { }

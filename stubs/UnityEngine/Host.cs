@@ -30,7 +30,7 @@ namespace UnityEngine
 
         internal static int SceneIndex(string name) => _scenes.FindIndex(p => p.Key == name);
 
-        /// <summary>Destroys the scene's objects (not DontDestroyOnLoad ones nor prefab assets) and builds the named scene now.</summary>
+        /// <summary>Destroys the scene's objects (not the prefab assets) and builds the named scene now.</summary>
         public static void LoadScene(string name)
         {
             int i = SceneIndex(name);
@@ -39,7 +39,7 @@ namespace UnityEngine
                 Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been registered.");
                 return;
             }
-            Engine.DestroyAll(true, false);
+            Engine.DestroyAll(false);
             Application.loadedLevel = i;
             Application.loadedLevelName = name;
             Time.levelLoadTime = Time.time;
@@ -77,7 +77,7 @@ namespace UnityEngine
         /// <summary>Destroys everything and clears scenes, resources, input, time and queued messages.</summary>
         public static void Reset()
         {
-            Engine.DestroyAll(false, true);
+            Engine.DestroyAll(true);
             Coroutines.All.Clear();
             _scenes.Clear();
             Resources.Clear();

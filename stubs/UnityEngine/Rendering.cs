@@ -43,8 +43,6 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public static RenderTexture active { get; set; }
-        bool _created;
-        public bool Create() => _created = true;
     }
 
     public class Shader : Object

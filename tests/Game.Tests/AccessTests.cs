@@ -251,31 +251,17 @@ public class AccessTests
 		Assert.Throws<NotSupportedException>(() => new LanguageService(new LangClientProvider(PrefabLanguageService.prefabName)).AddNewTag(MultiLangTagName.NONE));
 	}
 
-	static void ForgetSettings()
-	{
-		foreach (Type t in new[] { typeof(Singleton<ServerConfig>), typeof(Singleton<UserInfo>) })
-			t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-	}
-
 	// G17: the singletons read PlayerPrefs when first asked for.
 	[Fact]
 	public void ServerConfigAndUserInfoComeFromPlayerPrefs()
 	{
 		World.Start("access", "PlayerPrefs.ServerConfig_Address=http://127.0.0.1:9/v1/api", "PlayerPrefs.ServerConfig_DebugMode=0",
 			"PlayerPrefs.UserInfo_Id=42", "PlayerPrefs.UserInfo_AuthKey=secret1234");
-		ForgetSettings();
-		try
-		{
-			Assert.Equal("http://127.0.0.1:9/v1/api", ServerConfig.Instance.ApiUrl);
-			Assert.False(ServerConfig.Instance.DebugMode);
-			Assert.Equal("42", UserInfo.Instance.Id);
-			Assert.Equal("******1234", UserInfo.Instance.HiddenAuthKey);
-			Assert.Same(UserInfo.Instance, UserInfo.Instance);
-		}
-		finally
-		{
-			ForgetSettings();
-		}
+		Assert.Equal("http://127.0.0.1:9/v1/api", ServerConfig.Instance.ApiUrl);
+		Assert.False(ServerConfig.Instance.DebugMode);
+		Assert.Equal("42", UserInfo.Instance.Id);
+		Assert.Equal("******1234", UserInfo.Instance.HiddenAuthKey);
+		Assert.Same(UserInfo.Instance, UserInfo.Instance);
 	}
 
 	class PublicCtor { public PublicCtor() { } }

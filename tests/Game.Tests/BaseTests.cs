@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ACCESS.Message;
 using UnityEngine;
 using Xunit;
@@ -18,8 +17,6 @@ public class BaseTests
 	void Start()
 	{
 		World.Start("base");
-		// The pointer-over-GUI flag is a game static counted in frames; a new world counts from 1 again.
-		typeof(XGUIGlobal).GetField("_lastFrameOverGUI", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -10);
 		GameObject owner = new GameObject("test listener");
 		foreach (MessageName m in BaseScene.Heard)
 		{

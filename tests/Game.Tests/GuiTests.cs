@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using GameServerStub;
 using UnityEngine;
@@ -108,8 +107,6 @@ public class GuiTests
 	[Fact]
 	public void MenusGetOneRowPerTableRowInTableOrderAndFollowTheSelectedBuilding()
 	{
-		foreach (FieldInfo f in typeof(GoogleDriveLoader).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-			if (!f.FieldType.IsValueType) f.SetValue(null, null);
 		using (var server = new ServerProcess())
 		{
 			World.Start("gui", "server.host=127.0.0.1", "server.port=" + server.Port);

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using GameServerStub;
 using UnityEngine;
@@ -18,11 +17,9 @@ public class LoaderTests
 {
 	static readonly string Data = Path.Combine(AppContext.BaseDirectory, "data");
 
-	/// <summary>A fresh server and the loader scene on it. The loaded tables are static: they start null.</summary>
+	/// <summary>A fresh server and the loader scene on it.</summary>
 	static ServerProcess Start(string next, string data = null)
 	{
-		foreach (FieldInfo f in typeof(GoogleDriveLoader).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-			if (!f.FieldType.IsValueType) f.SetValue(null, null);
 		var server = new ServerProcess(data);
 		World.Start("loader", "server.host=127.0.0.1", "server.port=" + server.Port, "loader.next=" + next);
 		Host.RegisterScene("next", () => { });

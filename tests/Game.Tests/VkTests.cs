@@ -1,25 +1,16 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using MinimalApi;
-using TalteFen.Patterns;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The vk scene: ApiTest through the VK wrapper, answered by the page stand-in (G15).</summary>
-public class VkTests : IDisposable
+public class VkTests
 {
-	/// <summary>ApiTest writes the viewer into UserInfo: later tests read it afresh from PlayerPrefs.</summary>
-	public void Dispose()
-	{
-		typeof(Singleton<UserInfo>).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-	}
-
-	/// <summary>The vk scene in a fresh page. The Api instance is static: it starts null.</summary>
+	/// <summary>The vk scene in a fresh page.</summary>
 	static VkPage.Page Start(string viewer = "1001")
 	{
-		typeof(Api).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		World.Start("vk");
 		var page = new VkPage.Page();
 		page.Query["viewer_id"] = viewer;

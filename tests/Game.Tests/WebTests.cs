@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using GameServerStub;
-using TalteFen.Patterns;
 using UnityEngine;
 using Xunit;
 
@@ -25,12 +23,9 @@ public class WebTests : IClassFixture<ServerProcess>
 		this.server = server;
 	}
 
-	/// <summary>The web scene on the server; ServerConfig and UserInfo read PlayerPrefs once, so they start afresh.
-	/// Every event Web raises is recorded in order.</summary>
+	/// <summary>The web scene on the server. Every event Web raises is recorded in order.</summary>
 	void Start()
 	{
-		foreach (Type t in new[] { typeof(Singleton<ServerConfig>), typeof(Singleton<UserInfo>) })
-			t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		World.Start("web", "PlayerPrefs.ServerConfig_Address=" + server.ApiUrl);
 		Web.Instance.OnConnectResponse += r => heard.Add("Connect");
 		Web.Instance.OnResourcesResponse += r => { heard.Add("Resources"); resources = r; };

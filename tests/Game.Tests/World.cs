@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using MinimalApi;
+using TalteFen.Patterns;
 using UnityEngine;
 
 /// <summary>
@@ -16,6 +19,7 @@ public static class World
 	public static void Start(string scene, params string[] settings)
 	{
 		Host.Reset();
+		Forget();
 		Log.Clear();
 		Host.Log = line => { lock (Log) Log.Add(line); };
 		Scenes.Register();
@@ -24,5 +28,19 @@ public static class World
 		Settings.Load(new[] { "prefs.file=" + prefs }.Concat(settings).ToArray());
 		Settings.Apply();
 		Host.LoadScene(scene);
+	}
+
+	/// <summary>The game's statics that outlive a scene start as in a new run of the program: the loaded
+	/// tables, the settings singletons (they read PlayerPrefs once), the VK API instance, and the
+	/// pointer-over-GUI frame (counted in frames, which a new world counts from 1 again).</summary>
+	static void Forget()
+	{
+		const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+		foreach (FieldInfo f in typeof(GoogleDriveLoader).GetFields(statics))
+			if (!f.FieldType.IsValueType) f.SetValue(null, null);
+		foreach (Type t in new[] { typeof(Singleton<ServerConfig>), typeof(Singleton<UserInfo>) })
+			t.GetField("_instance", statics).SetValue(null, null);
+		typeof(Api).GetField("instance", statics).SetValue(null, null);
+		typeof(XGUIGlobal).GetField("_lastFrameOverGUI", statics).SetValue(null, -10);
 	}
 }
