@@ -153,16 +153,6 @@ public class GoogleDriveLoader : MonoBehaviour
 		Client.Connect();
 	}
 
-	/// <summary>
-	/// A destroyed loader stops answering the table commands.
-	/// </summary>
-	protected void OnDestroy()
-	{
-		ComGetTableNames.RemoveEvent(OnComGetTableNames);
-		ComGetTableBoundsByIndex.RemoveEvent(OnComGetTableBoundsByIndex);
-		ComGetTableRangeByIndex.RemoveEvent(OnComGetTableRangeByIndex);
-	}
-
 	private void OnDisconnect(UnityTCPClient client)
 	{
 		if (DebugToConsole && client == Client) Debug.LogWarning("Client.OnDisconnect", gameObject);

@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
-using HTTP;
 using JsonFx.Json;
 
 /// <summary>
@@ -43,11 +42,6 @@ public class Web : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The state of the current request: Waiting until one is sent, Timeout when it got no answer.
-	/// </summary>
-	public RequestState State { get; private set; }
-
 	void Awake()
 	{
 		// Each handler gets the answer's JSON text and reads its own response from it.
@@ -76,7 +70,6 @@ public class Web : MonoBehaviour
 				return;
 			WebRequest request = queue.First.Value;
 			queue.RemoveFirst();
-			State = RequestState.Reading;
 			answer = Post(ServerConfig.Instance.ApiUrl + "/" + request.Path, request.Body);
 		}
 		else if (answer.IsCompleted)
@@ -85,11 +78,9 @@ public class Web : MonoBehaviour
 			answer = null;
 			if (done.Status != TaskStatus.RanToCompletion)
 			{
-				State = RequestState.Timeout;
 				Debug.LogError("Web: no answer: " + (done.Exception != null ? done.Exception.GetBaseException().Message : "timed out"));
 				return;
 			}
-			State = RequestState.Done;
 			foreach (ResponseEvent e in JsonReader.Deserialize<WebResponse>(done.Result).Events)
 				handlers[e](done.Result);
 		}

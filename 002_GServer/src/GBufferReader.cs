@@ -1,5 +1,4 @@
 using System;
-using System.Buffers.Binary;
 using System.IO;
 using System.Text;
 
@@ -47,12 +46,35 @@ namespace GServer
 
         private UIN uin()
         {
-            return new UIN(BinaryPrimitives.ReadUInt64BigEndian(bytes(8)));
+            ulong value = 0;
+            foreach (byte b in bytes(8))
+            {
+                value = value << 8 | b;
+            }
+            return new UIN(value);
+        }
+
+        /// <summary>
+        /// 7 bits a byte, least significant first; the high bit says another byte follows.
+        /// </summary>
+        private int varint()
+        {
+            int value = 0;
+            for (int shift = 0; shift < 35; shift += 7)
+            {
+                byte b = reader.ReadByte();
+                value |= (b & 0x7F) << shift;
+                if ((b & 0x80) == 0)
+                {
+                    return value;
+                }
+            }
+            throw new FormatException("Bad 7-bit encoded Int32");
         }
 
         private byte[] optimizedBytes()
         {
-            int len = reader.Read7BitEncodedInt();
+            int len = varint();
             return len == 0 ? null : bytes(len - 1);
         }
 
@@ -107,7 +129,7 @@ namespace GServer
 
         public int ReadOptimizedInt32(string label = null)
         {
-            return read(reader.Read7BitEncodedInt, label, "Int32");
+            return read(varint, label, "Int32");
         }
 
         public bool ReadOptimizedBoolean(string label = null)

@@ -1,5 +1,4 @@
 using System;
-using System.Buffers.Binary;
 using System.IO;
 using System.Text;
 
@@ -38,9 +37,11 @@ namespace GServer
         /// </summary>
         public void Write(UIN value)
         {
-            byte[] b = new byte[8];
-            BinaryPrimitives.WriteUInt64BigEndian(b, (value ?? UIN.EmptyUin).Value);
-            writer.Write(b);
+            ulong v = (value ?? UIN.EmptyUin).Value;
+            for (int shift = 56; shift >= 0; shift -= 8)
+            {
+                writer.Write((byte)(v >> shift));
+            }
         }
 
         public void Write(int value)
@@ -96,7 +97,7 @@ namespace GServer
 
         public void WriteOptimized(int value)
         {
-            writer.Write7BitEncodedInt(value);
+            varint(value);
         }
 
         public void WriteOptimized(bool value)
@@ -104,9 +105,23 @@ namespace GServer
             writer.Write(value);
         }
 
+        /// <summary>
+        /// 7 bits a byte, least significant first; the high bit says another byte follows.
+        /// </summary>
+        private void varint(int value)
+        {
+            uint v = (uint)value;
+            while (v >= 0x80)
+            {
+                writer.Write((byte)(v | 0x80));
+                v >>= 7;
+            }
+            writer.Write((byte)v);
+        }
+
         public void WriteOptimized(byte[] value)
         {
-            writer.Write7BitEncodedInt(value == null ? 0 : value.Length + 1);
+            varint(value == null ? 0 : value.Length + 1);
             if (value != null)
             {
                 writer.Write(value);

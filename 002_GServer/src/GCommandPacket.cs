@@ -1,5 +1,4 @@
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
 
 namespace GServer
@@ -25,11 +24,11 @@ namespace GServer
                 size += 4 + com.Length;
             }
             byte[] res = new byte[size];
-            BinaryPrimitives.WriteInt32LittleEndian(res, size - 4);
+            BitConverter.GetBytes(size - 4).CopyTo(res, 0);
             int pos = 4;
             foreach (byte[] com in Commands)
             {
-                BinaryPrimitives.WriteInt32LittleEndian(res.AsSpan(pos), com.Length);
+                BitConverter.GetBytes(com.Length).CopyTo(res, pos);
                 Array.Copy(com, 0, res, pos + 4, com.Length);
                 pos += 4 + com.Length;
             }

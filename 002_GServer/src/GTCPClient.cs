@@ -1,5 +1,4 @@
 using System;
-using System.Buffers.Binary;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -94,7 +93,7 @@ namespace GServer
         {
             stream = new NetworkStream(socket, true);
             IPEndPoint ep = (IPEndPoint)socket.RemoteEndPoint;
-            PeerIP = (ep.Address.IsIPv4MappedToIPv6 ? ep.Address.MapToIPv4() : ep.Address).ToString();
+            PeerIP = ep.Address.ToString();
             PeerPort = ep.Port;
             ConnectTick = Environment.TickCount;
             Status = GConstSocket.TCP_USED;
@@ -215,14 +214,14 @@ namespace GServer
             {
                 while (readFull(head))
                 {
-                    byte[] body = new byte[BinaryPrimitives.ReadInt32LittleEndian(head)];
+                    byte[] body = new byte[BitConverter.ToInt32(head, 0)];
                     if (!readFull(body))
                     {
                         break;
                     }
                     for (int pos = 0; pos < body.Length; )
                     {
-                        byte[] com = new byte[BinaryPrimitives.ReadInt32LittleEndian(body.AsSpan(pos))];
+                        byte[] com = new byte[BitConverter.ToInt32(body, pos)];
                         Array.Copy(body, pos + 4, com, 0, com.Length);
                         pos += 4 + com.Length;
                         dispatch(com);

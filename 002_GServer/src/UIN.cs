@@ -14,8 +14,10 @@ public class UIN : IEquatable<UIN>
     /// </summary>
     public static readonly UIN EmptyUin = new UIN(0);
 
+    private static readonly Random random = new Random();
+
     // Starts at a random point so ids of different runs rarely meet; counts up so ids of one run never do.
-    private static long lastNew = Random.Shared.NextInt64(1, long.MaxValue / 2);
+    private static long lastNew = ((long)random.Next() << 31 | (long)random.Next()) + 1;
 
     internal readonly ulong Value;
 

@@ -58,38 +58,14 @@ namespace GameServerStub
 			return ((IPEndPoint)listener.LocalEndpoint).Port;
 		}
 
-		public void Stop()
-		{
-			ComLogin.RemoveEvent(OnLogin);
-			ComGetTables.RemoveEvent(OnGetTables);
-			ComGetTableNames.RemoveEvent(OnTableNames);
-			ComGetTableBoundsByIndex.RemoveEvent(OnBoundsByIndex);
-			ComGetTableBoundsByName.RemoveEvent(OnBoundsByName);
-			ComGetTableRangeByIndex.RemoveEvent(OnRangeByIndex);
-			ComGetTableRangeByName.RemoveEvent(OnRangeByName);
-			ComReadResources.RemoveEvent(OnReadResources);
-			ComSharedGetFile.RemoveEvent(OnSharedGetFile);
-			listener.Stop();
-			GTCPClient[] open;
-			lock (clients) open = clients.ToArray();
-			foreach (GTCPClient c in open) c.Close();
-		}
-
 		private void Accept()
 		{
-			try
+			while (true)
 			{
-				while (true)
-				{
-					var client = new GTCPClient(listener.AcceptSocket());
-					client.OnTCPClientDisconnect += c => { lock (clients) clients.Remove(c); };
-					lock (clients) clients.Add(client);
-					client.Start();
-				}
-			}
-			catch (SocketException)
-			{
-				// The listener was stopped.
+				var client = new GTCPClient(listener.AcceptSocket());
+				client.OnTCPClientDisconnect += c => { lock (clients) clients.Remove(c); };
+				lock (clients) clients.Add(client);
+				client.Start();
 			}
 		}
 

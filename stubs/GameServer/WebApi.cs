@@ -51,45 +51,33 @@ namespace GameServerStub
 			return port;
 		}
 
-		public void Stop()
-		{
-			listener.Close();
-		}
-
 		private void Serve()
 		{
-			try
+			while (true)
 			{
-				while (true)
+				HttpListenerContext context = listener.GetContext();
+				string body;
+				using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+					body = reader.ReadToEnd();
+				string name = context.Request.Url.AbsolutePath.Substring(ApiPath.Length).Trim('/');
+				Console.WriteLine("web " + context.Request.RemoteEndPoint + " " + name);
+				JsonObject answer;
+				try
 				{
-					HttpListenerContext context = listener.GetContext();
-					string body;
-					using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-						body = reader.ReadToEnd();
-					string name = context.Request.Url.AbsolutePath.Substring(ApiPath.Length).Trim('/');
-					Console.WriteLine("web " + context.Request.RemoteEndPoint + " " + name);
-					JsonObject answer;
-					try
-					{
-						answer = Answer(name, body);
-						context.Response.StatusCode = answer == null ? 404 : 200;
-					}
-					catch (Exception e)
-					{
-						// A malformed request is the client's fault; anything else is the data's.
-						answer = null;
-						context.Response.StatusCode = e is System.Text.Json.JsonException || e is InvalidOperationException ? 400 : 500;
-						Console.WriteLine("web " + name + ": " + e.Message);
-					}
-					byte[] bytes = Encoding.UTF8.GetBytes(answer == null ? "" : answer.ToJsonString());
-					context.Response.ContentType = "application/json; charset=utf-8";
-					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-					context.Response.Close();
+					answer = Answer(name, body);
+					context.Response.StatusCode = answer == null ? 404 : 200;
 				}
-			}
-			catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException)
-			{
-				// The listener was stopped.
+				catch (Exception e)
+				{
+					// A malformed request is the client's fault; anything else is the data's.
+					answer = null;
+					context.Response.StatusCode = e is System.Text.Json.JsonException || e is InvalidOperationException ? 400 : 500;
+					Console.WriteLine("web " + name + ": " + e.Message);
+				}
+				byte[] bytes = Encoding.UTF8.GetBytes(answer == null ? "" : answer.ToJsonString());
+				context.Response.ContentType = "application/json; charset=utf-8";
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
 			}
 		}
 

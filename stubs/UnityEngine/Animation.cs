@@ -11,7 +11,6 @@ namespace UnityEngine
         /// <summary>Seconds; settable here so the host can make clips.</summary>
         public float length { get; set; }
         public WrapMode wrapMode { get; set; }
-        public AnimationClip() { }
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
     }
 
@@ -67,8 +66,6 @@ namespace UnityEngine
             AnimationState st = _states.FirstOrDefault(s => s.clip == clip);
             return st != null && Play(st.name);
         }
-        public void Stop() { foreach (AnimationState s in _states) { s.enabled = false; s.time = 0; } }
-        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
 
         internal void Tick(float dt)
         {

@@ -8,7 +8,6 @@ namespace UnityEngine
         float _x, _y, _w, _h;
         public Rect(float x, float y, float width, float height) { _x = x; _y = y; _w = width; _h = height; }
         public Rect(Rect r) : this(r.x, r.y, r.width, r.height) { }
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
         public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
 
         public float x { get => _x; set => _x = value; }
@@ -21,10 +20,7 @@ namespace UnityEngine
         public float xMax { get => _x + _w; set => _w = value - _x; }
         public float yMax { get => _y + _h; set => _h = value - _y; }
         public Vector2 position { get => new Vector2(_x, _y); set { _x = value.x; _y = value.y; } }
-        public Vector2 size { get => new Vector2(_w, _h); set { _w = value.x; _h = value.y; } }
         public Vector2 center { get => new Vector2(_x + _w / 2, _y + _h / 2); set { _x = value.x - _w / 2; _y = value.y - _h / 2; } }
-        public Vector2 min { get => new Vector2(xMin, yMin); set { xMin = value.x; yMin = value.y; } }
-        public Vector2 max { get => new Vector2(xMax, yMax); set { xMax = value.x; yMax = value.y; } }
 
         /// <summary>Inside from xMin/yMin inclusive to xMax/yMax exclusive.</summary>
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
@@ -120,7 +116,6 @@ namespace UnityEngine
         float _distance;
         public Plane(Vector3 inNormal, Vector3 inPoint) { _normal = inNormal.normalized; _distance = -Vector3.Dot(_normal, inPoint); }
         public Vector3 normal { get => _normal; set => _normal = value; }
-        public float distance { get => _distance; set => _distance = value; }
         public float GetDistanceToPoint(Vector3 p) => Vector3.Dot(_normal, p) + _distance;
         /// <summary>enter: distance along the ray to the plane; false when parallel or behind the origin.</summary>
         public bool Raycast(Ray ray, out float enter)
@@ -169,7 +164,6 @@ namespace UnityEngine
             set { _keys = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time)); }
         }
         public int length => _keys.Length;
-        public Keyframe this[int i] => _keys[i];
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 

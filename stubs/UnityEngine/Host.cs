@@ -13,8 +13,6 @@ namespace UnityEngine
         public static Action<string> ExternalEvalHandler;
         /// <summary>Debug.Log* lines go here.</summary>
         public static Action<string> Log = Console.WriteLine;
-        /// <summary>Asked by Resources.Load for paths that were not registered; null means missing.</summary>
-        public static Func<string, Object> ResourceLoader;
 
         static readonly List<KeyValuePair<string, Action>> _scenes = new List<KeyValuePair<string, Action>>();
         internal static readonly Dictionary<string, Object> Resources = new Dictionary<string, Object>();
@@ -83,7 +81,6 @@ namespace UnityEngine
             Resources.Clear();
             lock (_pageMessages) _pageMessages.Clear();
             PendingLevel = null;
-            ResourceLoader = null;
             Input.Reset();
             Time.Reset();
             Screen.Reset();

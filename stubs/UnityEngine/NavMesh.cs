@@ -6,15 +6,13 @@ namespace UnityEngine
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public bool hit { get; set; }
     }
 
     /// <summary>Moves its transform straight toward the destination at speed, facing the way it goes.</summary>
     public class NavMeshAgent : Behaviour
     {
-        bool _hasPath, _stopped;
+        bool _hasPath;
         Vector3 _destination;
         public float speed { get; set; } = 3.5f;
         public float radius { get; set; } = 0.5f;
@@ -33,8 +31,6 @@ namespace UnityEngine
             _hasPath = _everSet = true;
             return true;
         }
-        public void Stop() => _stopped = true;
-        public void Resume() => _stopped = false;
 
         /// <summary>Open field: nothing blocks; the hit is the target point.</summary>
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
@@ -48,7 +44,7 @@ namespace UnityEngine
 
         internal void Tick(float dt)
         {
-            if (!_hasPath || _stopped) return;
+            if (!_hasPath) return;
             Vector3 pos = transform.position, to = _destination - pos;
             float left = to.magnitude;
             if (left <= Math.Max(stoppingDistance, 1e-4f))

@@ -27,7 +27,6 @@ namespace UnityEngine
         /// <summary>Coordinates outside the image are clamped to its edge.</summary>
         public Color GetPixel(int x, int y) => width * height == 0 ? _pixels[0] : _pixels[Index(x, y)];
         public void SetPixel(int x, int y, Color c) { if (width * height > 0) _pixels[Index(x, y)] = c; }
-        public void Apply() { }
     }
 
     public class RenderTexture : Texture
@@ -92,7 +91,6 @@ namespace UnityEngine
         public float GetFloat(string propertyName) => _values.TryGetValue(propertyName, out object v) && v is float f ? f : 0;
         public void SetTexture(string propertyName, Texture texture) => _values[propertyName] = texture;
         public Texture GetTexture(string propertyName) => _values.TryGetValue(propertyName, out object v) ? v as Texture : null;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         /// <summary>Nothing is rendered.</summary>
         public bool SetPass(int pass) { GL.material = name; return true; }

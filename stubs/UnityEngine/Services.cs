@@ -146,11 +146,11 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>A registered asset (Host.RegisterResource), else Host.ResourceLoader's answer, else a file (ResourceFiles); null when missing.</summary>
+        /// <summary>A registered asset (Host.RegisterResource), else a file (ResourceFiles); null when missing.</summary>
         public static Object Load(string path)
         {
             if (Host.Resources.TryGetValue(path, out Object o) && Object.IsAlive(o)) return o;
-            return Host.ResourceLoader?.Invoke(path) ?? ResourceFiles.Load(path);
+            return ResourceFiles.Load(path);
         }
         public static T Load<T>(string path) where T : Object => Load(path) as T;
         /// <summary>Assets stay in memory here; nothing to unload.</summary>

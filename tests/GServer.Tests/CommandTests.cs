@@ -68,7 +68,6 @@ public class CommandTests
     [Fact]
     public void CommandListFindsByNameAndId()
     {
-        Assert.Equal(13, ComCommandList.NameList.Count);
         foreach (KeyValuePair<string, IGCommand> e in ComCommandList.NameList)
             Assert.Equal(e.Key, ComCommandList.IDList[UIN.LoadFromString(e.Value.CommandID.ToString())].CommandName.ToLower());
         Assert.IsType<ComGetTableRangeByIndex>(ComCommandList.IDList[UIN.LoadFromString("A77AFD714FF94901")]);

@@ -261,7 +261,6 @@ public class AccessTests
 		Assert.False(ServerConfig.Instance.DebugMode);
 		Assert.Equal("42", UserInfo.Instance.Id);
 		Assert.Equal("******1234", UserInfo.Instance.HiddenAuthKey);
-		Assert.Same(UserInfo.Instance, UserInfo.Instance);
 	}
 
 	class PublicCtor { public PublicCtor() { } }

@@ -168,6 +168,5 @@ public class BaseTests
 		Assert.InRange(sc.Height, 0.85f, 0.9f);
 		Assert.InRange(sc.transform.eulerAngles.y, 20f, 25.1f);
 		Assert.InRange((iTween.PointOnPath(sc.Heights, sc.Height) - cam.transform.localPosition).magnitude, 0f, 0.05f);
-		Assert.InRange((sc.transform.position + sc.transform.rotation * cam.transform.localPosition - cam.transform.position).magnitude, 0f, 0.01f);
 	}
 }

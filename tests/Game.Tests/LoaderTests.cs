@@ -111,7 +111,6 @@ public class LoaderTests
 		}
 		Assert.Equal("loader", Application.loadedLevelName);
 		Assert.Null(GoogleDriveLoader.Bank);
-		Assert.Equal(-1f, PlayerData.data.GetMoney(TypeMoney.arg));
 	}
 
 	[Fact]

@@ -31,13 +31,14 @@ public static class World
 	}
 
 	/// <summary>The game's statics that outlive a scene start as in a new run of the program: the loaded
-	/// tables, the settings singletons (they read PlayerPrefs once), the VK API instance, and the
-	/// pointer-over-GUI frame (counted in frames, which a new world counts from 1 again).</summary>
+	/// tables and the handlers of the commands, the settings singletons (they read PlayerPrefs once), the
+	/// VK API instance, and the pointer-over-GUI frame (counted in frames, which a new world counts from 1 again).</summary>
 	static void Forget()
 	{
 		const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
 		foreach (FieldInfo f in typeof(GoogleDriveLoader).GetFields(statics))
 			if (!f.FieldType.IsValueType) f.SetValue(null, null);
+		lock (GServer.GCommands.ComLocker) GServer.GCommands.ComList.Clear();
 		foreach (Type t in new[] { typeof(Singleton<ServerConfig>), typeof(Singleton<UserInfo>) })
 			t.GetField("_instance", statics).SetValue(null, null);
 		typeof(Api).GetField("instance", statics).SetValue(null, null);

@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: the text / image / tooltip a control shows.
+// Part of the stand-in for the Unity engine: the text and image a control shows.
 namespace UnityEngine
 {
     [System.Serializable]
@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         public string text = "";
         public Texture image;
-        public string tooltip = "";
 
         public GUIContent() { }
 
