@@ -88,7 +88,8 @@ namespace GServer
         public IGCommand FillCommand(string[] fieldList)//$FC$ /$CFC$
         {
             // Slot 3 is never filled by GetFieldValueList, so a valid list has five entries with
-            // index 3 left null; shorter lists fall through to an all-default command.
+            // index 3 left null; shorter lists fall through to a default command with an empty
+            // LocalId.
             if (fieldList.Length >= 5)
             {
                 ComGetTableBoundsByIndex res = default(ComGetTableBoundsByIndex);
@@ -99,10 +100,9 @@ namespace GServer
                 return res;//$CFC$
             }
              
-            // This normalizes this instance's LocalId, not the returned value, so the default
-            // returned below still has a null LocalId.
-            if (LocalId == (UIN)null) { LocalId = UIN.EmptyUin; }
-            return default(ComGetTableBoundsByIndex);
+            ComGetTableBoundsByIndex empty = default(ComGetTableBoundsByIndex);
+            if (empty.LocalId == (UIN)null) { empty.LocalId = UIN.EmptyUin; }
+            return empty;
         }
         public IGCommand FillCommand(Dictionary<string, string> dic)//$FCO$ /$CFCO$
         {

@@ -81,10 +81,10 @@ namespace GServer
                 res.LocalId = GConvert.StringToObject<UIN>(fieldList[1]); //ComGetTableNames.LocalId $LSPUIN$LSPUIN$
                 return res;//$CFC$
             }
-            // These defaults apply to this instance, not to the returned default value.
-            if (Names == null) { Names = new TableNamesList(); }
-            if (LocalId == (UIN)null) { LocalId = UIN.EmptyUin; }
-            return default(ComGetTableNames);
+            ComGetTableNames empty = default(ComGetTableNames);
+            if (empty.Names == null) { empty.Names = new TableNamesList(); }
+            if (empty.LocalId == (UIN)null) { empty.LocalId = UIN.EmptyUin; }
+            return empty;
         }
         public IGCommand FillCommand(Dictionary<string, string> dic)//$FCO$ /$CFCO$
         {

@@ -75,9 +75,9 @@ namespace GServer
                 return res;//$CFC$
             }
                   
-            // This sets LocalId on this instance; the returned default still has a null LocalId.
-            if (LocalId == (UIN)null) { LocalId = UIN.EmptyUin; }
-            return default(ComRefreshTablesFinished);
+            ComRefreshTablesFinished empty = default(ComRefreshTablesFinished);
+            if (empty.LocalId == (UIN)null) { empty.LocalId = UIN.EmptyUin; }
+            return empty;
         }
         public IGCommand FillCommand(Dictionary<string, string> dic)//$FCO$ /$CFCO$
         {

@@ -75,7 +75,7 @@ result[ 0 ] = "accID";
 
     /// <summary>
     /// A positional array fills accID from its first entry; an empty array falls through and
-    /// returns an empty default command.
+    /// returns a default command with the empty accID.
     /// </summary>
     public IGCommand FillCommand(string[] fieldList)
     {
@@ -87,12 +87,13 @@ result[ 0 ] = "accID";
         return result;
       }
 
-      if (accID == null)
+      ComReloadResources empty = default(ComReloadResources);
+      if (empty.accID == null)
       {
-          accID = UIN.EmptyUin;
+          empty.accID = UIN.EmptyUin;
       }
       
-      return default(ComReloadResources);
+      return empty;
     }
 
     

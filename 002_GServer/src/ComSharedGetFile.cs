@@ -243,7 +243,7 @@ namespace GServer
 			}
 			else if(pType == GProtocolType.WebSocket)
 			{
-				return Encoding.UTF8.GetBytes(GWebSocketProtocol.COM_CHAR_FIRST + this.CommandID.ToString() + GWebSocketProtocol.COM_CHAR_VALUE + this.CommandToID.ToString() + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.FileName) + GWebSocketProtocol.COM_CHAR_END);
+				return Encoding.UTF8.GetBytes(GWebSocketProtocol.COM_CHAR_FIRST + this.CommandID.ToString() + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.CommandToID) + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.FileName) + GWebSocketProtocol.COM_CHAR_END);
 			}
 			return null;
 		}

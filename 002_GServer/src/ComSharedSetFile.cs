@@ -288,13 +288,14 @@ namespace GServer
 			}
 			else if(pType == GProtocolType.WebSocket)
 			{
-				return Encoding.UTF8.GetBytes(GWebSocketProtocol.COM_CHAR_FIRST + this.CommandID.ToString() + GWebSocketProtocol.COM_CHAR_VALUE + this.CommandToID.ToString() + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.FileName) + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.FileData) + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.ClientID) + GWebSocketProtocol.COM_CHAR_END);
+				return Encoding.UTF8.GetBytes(GWebSocketProtocol.COM_CHAR_FIRST + this.CommandID.ToString() + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.CommandToID) + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.FileName) + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.FileData) + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.ClientID) + GWebSocketProtocol.COM_CHAR_END);
 			}
 			return null;
 		}
 		public String BuildToString()
 		{
 			if(this.FileName == null) this.FileName = "";
+			if(this.ClientID == null) this.ClientID = UIN.EmptyUin;
 			String kv = "{";
 			kv += "\"filename\":\"" + this.FileName.Replace("\"","\\\"") + "\"";
 			kv += ",\"filedata\":\"" + GConvert.ObjectToString(this.FileData, null, null).Replace("\"","\\\"") + "\"";
@@ -316,8 +317,8 @@ namespace GServer
 				GWebSocketProtocol.GetNextValue(ref sv);
 				cd.CommandToID = (UIN)GWebSocketProtocol.GetNextValue(ref sv);
 				cd.FileName = GWebSocketProtocol.GetNextValue(ref sv);
-				// On web sockets the file bytes are rebuilt from the UTF-8 text of the value.
-				cd.FileData = Encoding.UTF8.GetBytes(GWebSocketProtocol.GetNextValue(ref sv));
+				// On web sockets the file bytes travel as base64 text.
+				cd.FileData = Convert.FromBase64String(GWebSocketProtocol.GetNextValue(ref sv));
 				cd.ClientID = (UIN)GWebSocketProtocol.GetNextValue(ref sv);
 				return cd;
 			}

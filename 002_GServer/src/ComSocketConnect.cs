@@ -243,12 +243,13 @@ namespace GServer
 			}
 			else if(pType == GProtocolType.WebSocket)
 			{
-				return Encoding.UTF8.GetBytes(GWebSocketProtocol.COM_CHAR_FIRST + this.CommandID.ToString() + GWebSocketProtocol.COM_CHAR_VALUE + this.CommandToID.ToString() + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.ConnectionID) + GWebSocketProtocol.COM_CHAR_VALUE);
+				return Encoding.UTF8.GetBytes(GWebSocketProtocol.COM_CHAR_FIRST + this.CommandID.ToString() + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.CommandToID) + GWebSocketProtocol.COM_CHAR_VALUE + GWebSocketProtocol.BuildValue(this.ConnectionID) + GWebSocketProtocol.COM_CHAR_END);
 			}
 			return null;
 		}
 		public String BuildToString()
 		{
+			if(this.ConnectionID == null) this.ConnectionID = UIN.EmptyUin;
 			String kv = "{";
 			kv += "\"connectionid\":\"" + this.ConnectionID.ToString().Replace("\"","\\\"") + "\"";
 			kv += "}";

@@ -34,11 +34,11 @@ namespace GCL
         }
 
         /// <summary>
-        /// The bytes as UTF-8 text, which Decode turns back into bytes.
+        /// The bytes as base64 text, which Decode turns back into bytes.
         /// </summary>
         public static string BuildValue(byte[] value)
         {
-            return BuildValue(value == null ? null : Encoding.UTF8.GetString(value));
+            return BuildValue(value == null ? null : Convert.ToBase64String(value));
         }
 
         /// <summary>

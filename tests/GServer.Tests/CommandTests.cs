@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using GCL;
 using GServer;
 using Xunit;
 
@@ -37,8 +38,17 @@ public class CommandTests
     [MemberData(nameof(WebSocketCommands))]
     public void WebSocketFormRoundTrips(string name)
     {
-        // ProjectName travels only in the binary form.
-        RoundTrip(name, c => c.Build(GProtocolType.WebSocket), c => c.GetType().GetField("ProjectName")?.SetValue(c, null));
+        // ProjectName travels only in the binary form; file data may be any bytes.
+        RoundTrip(name, c =>
+        {
+            byte[] data = c.Build(GProtocolType.WebSocket);
+            Assert.Equal((byte)GWebSocketProtocol.COM_CHAR_END[0], data[data.Length - 1]);
+            return data;
+        }, c =>
+        {
+            c.GetType().GetField("ProjectName")?.SetValue(c, null);
+            c.GetType().GetField("FileData")?.SetValue(c, new byte[] { 0, 0x80, 0xFF });
+        });
     }
 
     [Fact]
@@ -63,6 +73,8 @@ public class CommandTests
         Assert.Equal("{\"filename\":\"\",\"filedata\":\"AQL/\",\"clientid\":\"0000000000000007\"}",
             ((ComSharedSetFile)file.FillCommand(new[] { null, "AQL/", "7" })).BuildToString());
         Assert.Equal(new[] { "AQL/", "" }, file.GetFieldValueList("1", "0").Skip(1));
+        Assert.Equal("{\"filename\":\"\",\"filedata\":\"\",\"clientid\":\"0000000000000000\"}", new ComSharedSetFile().BuildToString());
+        Assert.Equal("{\"connectionid\":\"0000000000000000\"}", new ComSocketConnect().BuildToString());
     }
 
     [Fact]
