@@ -69,7 +69,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             BankTable item = (BankTable)GObjectManager.GetObject(keyID);
-            if (item == null) item = new BankTable();
+            if (item == null) item = new BankTable { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Items.Clear();
@@ -87,6 +87,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszBankTable(br);
             }
         }

@@ -62,7 +62,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             BankTableItem item = (BankTableItem)GObjectManager.GetObject(keyID);
-            if (item == null) item = new BankTableItem();
+            if (item == null) item = new BankTableItem { ObjectKeyID = keyID };
 
             // Read order must match the write order; the three fields share a type, so a swap
             // would go unnoticed.
@@ -77,6 +77,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszBankTableItem(br);
             }
         }

@@ -72,7 +72,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             BuildingTable item = (BuildingTable)GObjectManager.GetObject(keyID);
-            if (item == null) item = new BuildingTable();
+            if (item == null) item = new BuildingTable { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Items.Clear();
@@ -91,6 +91,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszBuildingTable(br);
             }
         }

@@ -70,7 +70,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             CreepTable item = (CreepTable)GObjectManager.GetObject(keyID);
-            if (item == null) item = new CreepTable();
+            if (item == null) item = new CreepTable { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Items.Clear();
@@ -89,6 +89,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszCreepTable(br);
             }
         }

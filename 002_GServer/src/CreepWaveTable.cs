@@ -70,7 +70,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             CreepWaveTable item = (CreepWaveTable)GObjectManager.GetObject(keyID);
-            if (item == null) item = new CreepWaveTable();
+            if (item == null) item = new CreepWaveTable { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Items.Clear();
@@ -89,6 +89,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszCreepWaveTable(br);
             }
         }

@@ -64,7 +64,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             CreepWaveTableItem item = (CreepWaveTableItem)GObjectManager.GetObject(keyID);
-            if (item == null) item = new CreepWaveTableItem();
+            if (item == null) item = new CreepWaveTableItem { ObjectKeyID = keyID };
 
             // Read order mirrors the write order: two ints with a string between them, then a
             // float.
@@ -77,12 +77,13 @@ namespace GServer
         }
 
         /// <summary>
-        /// Begins at the key, so it cannot take bytes that start with the class ID.
+        /// Takes the bytes from Serialize() and skips the class ID they start with.
         /// </summary>
         public static CreepWaveTableItem Deserialize(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadUIN();
                 return DszCreepWaveTableItem(br);
             }
         }

@@ -65,7 +65,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             DonatePriceElement item = (DonatePriceElement)GObjectManager.GetObject(keyID);
-            if (item == null) item = new DonatePriceElement();
+            if (item == null) item = new DonatePriceElement { ObjectKeyID = keyID };
 
             // The int is cast back without a range check, so a value with no matching member still
             // becomes a TypeClient.
@@ -82,6 +82,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszDonatePriceElement(br);
             }
         }

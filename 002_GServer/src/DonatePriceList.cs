@@ -71,7 +71,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             DonatePriceList item = (DonatePriceList)GObjectManager.GetObject(keyID);
-            if (item == null) item = new DonatePriceList();
+            if (item == null) item = new DonatePriceList { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.priceList.Clear();
@@ -90,6 +90,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszDonatePriceList(br);
             }
         }

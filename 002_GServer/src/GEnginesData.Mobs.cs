@@ -66,8 +66,8 @@ namespace GServer
     {
       UIN id = br.ReadUIN();
       // A registered instance with this id is refreshed in place; otherwise a new row is created
-      // with a fresh key that the read id does not replace.
-      CreepTableItem result = (CreepTableItem)GObjectManager.GetObject(id) ?? new CreepTableItem();
+      // under the read id.
+      CreepTableItem result = (CreepTableItem)GObjectManager.GetObject(id) ?? new CreepTableItem { ObjectKeyID = id };
   		result.NameRus = br.ReadString();
   		result.NameEng = br.ReadString();
   		result.HitPoints = br.ReadSingle();
@@ -85,6 +85,8 @@ namespace GServer
     {
       using (GBufferReader reader = new GBufferReader (data)) 
   		{
+  			// Skips the class ID that Serialize() writes first.
+  			reader.ReadUIN();
   			return DszCreepTableItem(reader);
   		}
     }

@@ -3,9 +3,8 @@ using System;
 namespace GServer
 {
   /// <summary>
-  /// Rank table row. The byte-array Serialize writes the class id first, but DszPlayerTableItem
-  /// starts at the object id, so byte arrays from Serialize() do not round-trip through
-  /// Deserialize(byte[]).
+  /// Rank table row. The byte-array Serialize writes the class id first, which Deserialize(byte[])
+  /// skips before DszPlayerTableItem reads from the object id.
   /// </summary>
   [Serializable]
   public class PlayerTableItem : IGSerialize
@@ -59,7 +58,7 @@ namespace GServer
       UIN id = br.ReadUIN();
       // An object already registered under this id is reused and overwritten in place, so existing
       // references see the new values.
-      PlayerTableItem result = (PlayerTableItem)GObjectManager.GetObject(id) ?? new PlayerTableItem();
+      PlayerTableItem result = (PlayerTableItem)GObjectManager.GetObject(id) ?? new PlayerTableItem { ObjectKeyID = id };
   		result.Level = br.ReadInt32();
   		result.Experience = br.ReadInt32();
   		result.Reward = br.ReadString();
@@ -73,6 +72,8 @@ namespace GServer
     {
       using (GBufferReader reader = new GBufferReader (data)) 
   		{
+  			// Skips the class ID that Serialize() writes first.
+  			reader.ReadUIN();
   			return DszPlayerTableItem(reader);
   		}
     }

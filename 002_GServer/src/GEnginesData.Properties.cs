@@ -71,7 +71,7 @@ namespace GServer
       UIN id = br.ReadUIN();
       // An instance registered under the same id is reused and updated instead of a new one being
       // created.
-      BuildingTableItem result = (BuildingTableItem)GObjectManager.GetObject(id) ?? new BuildingTableItem();
+      BuildingTableItem result = (BuildingTableItem)GObjectManager.GetObject(id) ?? new BuildingTableItem { ObjectKeyID = id };
   		result.NameRus = br.ReadString();
   		result.NameEng = br.ReadString();
   		result.Level = br.ReadInt32();
@@ -91,6 +91,8 @@ namespace GServer
     {
       using (GBufferReader reader = new GBufferReader (data)) 
   		{
+  			// Skips the class ID that Serialize() writes first.
+  			reader.ReadUIN();
   			return DszBuildingTableItem(reader);
   		}
     }

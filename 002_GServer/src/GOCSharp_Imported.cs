@@ -28,8 +28,8 @@ namespace GServer {
 
         /// <summary>
         /// Produces a standalone blob that starts with the class ID, which is the form
-        /// GObjectManager.Deserialize expects. Deserialize(byte[]) on this class expects the body
-        /// without that prefix, so the two are not inverses.
+        /// GObjectManager.Deserialize expects. Deserialize(byte[]) on this class skips that prefix,
+        /// so the two are inverses.
         /// </summary>
         public virtual byte[] Serialize() {
             using (GBufferWriter bw = new GBufferWriter()) {
@@ -51,9 +51,9 @@ namespace GServer {
         public static MoneyElem DszMoneyElem(GBufferReader br) {
             UIN uin = br.ReadUIN();
             // The object ID is read before anything else so a live instance registered under that
-            // ID is refilled in place; an unknown ID falls back to a fresh object, which keeps its
-            // own newly generated key rather than the one read from the stream.
-            MoneyElem res = (MoneyElem)GObjectManager.GetObject(uin) ?? new MoneyElem();
+            // ID is refilled in place; an unknown ID falls back to a new object under the ID read
+            // from the stream.
+            MoneyElem res = (MoneyElem)GObjectManager.GetObject(uin) ?? new MoneyElem { ObjectKeyID = uin };
             // Fields are read in exactly the order Serialize(GBufferWriter) writes them: key,
             // money type as Int32, value. Reordering either side breaks every stored or sent
             // record.
@@ -63,6 +63,8 @@ namespace GServer {
         }
         public static MoneyElem Deserialize(byte[] data) {
             using (GBufferReader br = new GBufferReader(data)) {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszMoneyElem(br);
             }
         }
@@ -135,7 +137,7 @@ namespace GServer {
             UIN uin = br.ReadUIN();
             // A registered list with the same key is reused, and its contents are cleared before
             // refilling, so the stream fully replaces the old contents.
-            MoneyList res = (MoneyList)GObjectManager.GetObject(uin) ?? new MoneyList();
+            MoneyList res = (MoneyList)GObjectManager.GetObject(uin) ?? new MoneyList { ObjectKeyID = uin };
             int len = br.ReadInt32();
             res.data.Clear();
             for (int i = 0; i < len; i++) {
@@ -150,6 +152,8 @@ namespace GServer {
         }
         public static MoneyList Deserialize(byte[] data) {
             using (GBufferReader br = new GBufferReader(data)) {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszMoneyList(br);
             }
         }

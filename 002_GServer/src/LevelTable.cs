@@ -68,7 +68,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             LevelTable item = (LevelTable)GObjectManager.GetObject(keyID);
-            if (item == null) item = new LevelTable();
+            if (item == null) item = new LevelTable { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Items.Clear();
@@ -87,6 +87,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszLevelTable(br);
             }
         }

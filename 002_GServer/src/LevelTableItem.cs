@@ -76,7 +76,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             LevelTableItem item = (LevelTableItem)GObjectManager.GetObject(keyID);
-            if (item == null) item = new LevelTableItem();
+            if (item == null) item = new LevelTableItem { ObjectKeyID = keyID };
 
             // Name and camera are read by their own type readers, which must consume exactly what
             // their Serialize wrote.
@@ -94,12 +94,13 @@ namespace GServer
         }
 
         /// <summary>
-        /// Begins at the key, not the class ID.
+        /// Takes the bytes from Serialize() and skips the class ID they start with.
         /// </summary>
         public static LevelTableItem Deserialize(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadUIN();
                 return DszLevelTableItem(br);
             }
         }

@@ -71,7 +71,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             PlayerTable item = (PlayerTable)GObjectManager.GetObject(keyID);
-            if (item == null) item = new PlayerTable();
+            if (item == null) item = new PlayerTable { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Items.Clear();
@@ -90,6 +90,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszPlayerTable(br);
             }
         }

@@ -61,7 +61,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             StringList item = (StringList)GObjectManager.GetObject(keyID);
-            if (item == null) item = new StringList();
+            if (item == null) item = new StringList { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Items.Clear();
@@ -80,6 +80,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszStringList(br);
             }
         }

@@ -60,7 +60,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             TableNamesList item = (TableNamesList)GObjectManager.GetObject(keyID);
-            if (item == null) item = new TableNamesList();
+            if (item == null) item = new TableNamesList { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Items.Clear();
@@ -78,6 +78,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszTableNamesList(br);
             }
         }

@@ -69,7 +69,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             TableRange item = (TableRange)GObjectManager.GetObject(keyID);
-            if (item == null) item = new TableRange();
+            if (item == null) item = new TableRange { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Rows.Clear();
@@ -88,6 +88,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszTableRange(br);
             }
         }

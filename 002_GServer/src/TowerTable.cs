@@ -70,7 +70,7 @@ namespace GServer
             UIN keyID = br.ReadUIN();
 
             TowerTable item = (TowerTable)GObjectManager.GetObject(keyID);
-            if (item == null) item = new TowerTable();
+            if (item == null) item = new TowerTable { ObjectKeyID = keyID };
 
             int count = br.ReadInt32();
             item.Items.Clear();
@@ -89,6 +89,8 @@ namespace GServer
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                // Skips the class ID that Serialize() writes first.
+                br.ReadUIN();
                 return DszTowerTable(br);
             }
         }

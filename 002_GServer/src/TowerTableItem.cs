@@ -83,14 +83,14 @@ namespace GServer
 
         /// <summary>
         /// Expects the stream positioned after the class ID. An object already registered under the
-        /// read key is reused and overwritten in place, otherwise a new one is made.
+        /// read key is reused and overwritten in place, otherwise a new one is made under that key.
         /// </summary>
         public static TowerTableItem DszTowerTableItem(GBufferReader br)
         {
             UIN keyID = br.ReadUIN();
 
             TowerTableItem item = (TowerTableItem)GObjectManager.GetObject(keyID);
-            if (item == null) item = new TowerTableItem();
+            if (item == null) item = new TowerTableItem { ObjectKeyID = keyID };
 
             // Reads must match the write order one for one; a field added on one side only shifts
             // every later value.
@@ -111,13 +111,13 @@ namespace GServer
         }
 
         /// <summary>
-        /// Starts at the key, so bytes from the parameterless Serialize, which begin with the class
-        /// ID, do not line up here.
+        /// Takes the bytes from the parameterless Serialize and skips the class ID they start with.
         /// </summary>
         public static TowerTableItem Deserialize(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadUIN();
                 return DszTowerTableItem(br);
             }
         }

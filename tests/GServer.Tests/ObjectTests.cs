@@ -16,6 +16,10 @@ public class ObjectTests
         object o = Samples.Value(t);
         byte[] data = (byte[])t.GetMethod("Serialize", Type.EmptyTypes).Invoke(o, null);
         Samples.Same(o, GObjectManager.Deserialize(data), name);
+        // The class's own reader takes the same bytes, and an unregistered object keeps its key.
+        IGSerialize back = (IGSerialize)t.GetMethod("Deserialize", new[] { typeof(byte[]) }).Invoke(null, new object[] { data });
+        Samples.Same(o, back, name);
+        Assert.Equal(((IGSerialize)o).ObjectKeyID, back.ObjectKeyID);
     }
 
     [Fact]
