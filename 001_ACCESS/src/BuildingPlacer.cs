@@ -139,9 +139,13 @@ public class BuildingPlacer : MonoBehaviour
 		if (placeBuilding)
 		{
 			Destroy(placeBuilding);
+			placeMarkers.Clear();
+			usedRenderers.Clear();
 		}
 		
 		placeBuilding = Instantiate(buildingPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		// No snapped cell is off the ground, so the first Update checks the new building's cell.
+		lastBuildingPos = Vector3.up;
 		// One marker per 2x2 cell of the footprint; for example, a 6x4 bounds gives 3x2 markers,
 		// centred 1 unit in from the minimum corner.
 		int countX = (int)(placeBuilding.collider.bounds.size.x/2);

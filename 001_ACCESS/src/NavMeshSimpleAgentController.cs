@@ -40,15 +40,17 @@ public class NavMeshSimpleAgentController : MonoBehaviour
         // A unit taken from the pool is enabled before the spawner hands it its path.
         yield return null;
         _agent.SetDestination(targets[0].position);
+        // Saved before the random offsets below, so OnDisable restores the unit's own settings and a
+        // unit reused from the pool does not drift.
+        _originalavoidancePriority = _agent.avoidancePriority;
+        _originalRadius = _agent.radius;
+        _originalSpeed = _agent.speed;
 
         // в этом участке попробуем упорядочить передвижения, исключить задевания друг - друга
         _agent.speed += Random.Range(-0.1f, 0.1f);
         // Random.Range with integers excludes the upper bound, so the priority changes by -1 or 0
         // only.
         _agent.avoidancePriority += Random.Range(-1, 1);
-        _originalavoidancePriority = _agent.avoidancePriority;
-        _originalRadius = _agent.radius;
-        _originalSpeed = _agent.speed;
         _currentTargetIndex = 0;
 
         StartCoroutine("GoTo");
@@ -232,11 +234,11 @@ public class NavMeshSimpleAgentController : MonoBehaviour
         float breakDistance = _agent.remainingDistance - _agent.speed;
         Vector3 direction = Vector3.right;
         NavMeshHit hitRight;
-            if (!_agent.Raycast(transform.TransformPoint(transform.right), out hitRight))
+            if (!_agent.Raycast(transform.TransformPoint(Vector3.right), out hitRight))
             {
                 direction = Vector3.right;
             }
-            else if (!_agent.Raycast(-transform.TransformPoint(transform.right), out hitRight))
+            else if (!_agent.Raycast(transform.TransformPoint(-Vector3.right), out hitRight))
             {
                 direction = -Vector3.right;
             }
@@ -255,6 +257,7 @@ public class NavMeshSimpleAgentController : MonoBehaviour
         while (_agent.radius < _originalRadius)
         {
             _agent.radius += Time.deltaTime * 0.5f;
+            yield return null;
         }
         _agent.radius = _originalRadius;
         StartCoroutine("AvoidanceCompensation");

@@ -52,7 +52,8 @@ public class BaseTests
 		b.transform.Cast<Transform>().Count(t => t.name.StartsWith("place_marker") && t.renderer.material.GetColor("_TintColor") == Color.red);
 
 	// G3: the building follows the mouse on the 2-unit grid; red markers over the command center or past the
-	// drag limit refuse the click; a free cell takes it and the build countdown starts only then; a right click cancels.
+	// drag limit refuse the click; a free cell takes it and the build countdown starts only then; the next building
+	// over that cell is refused; a second Build replaces the pending one; a right click cancels.
 	[Fact]
 	public void PlacingSnapsRefusesPlacesAndCancels()
 	{
@@ -84,6 +85,11 @@ public class BaseTests
 		Assert.Same(lab, field.GetBuildingOfType(BaseBuilding.Type.laboratory));
 
 		BaseBuilding storage = field.Build(BaseBuilding.Type.storage);
+		Click(new Vector3(5.2f, 0, -0.9f));
+		Assert.False(storage.collider.enabled);
+		Assert.NotEqual(0, Red(storage));
+		storage = field.Build(BaseBuilding.Type.storage);
+		Host.Step();
 		Assert.False(cam.GetComponent<BuildingSelector>().enabled);
 		Click(new Vector3(-7, 0, 7), 1);
 		Assert.True(storage == null);
