@@ -25,6 +25,7 @@ public class AccessOnBecameVisible : AccessEventHandler {
             }
         }
         else {
+            isVisible = true;
             if (enabled) {
                 OnEvent();
             }

@@ -55,7 +55,8 @@ public class CrystalEventer : MonoBehaviour {
 	/// </summary>
 	private void OnUpdateTargetHandler(GameObject requester,List<DataInfo.TargetInfo> newTargetInfoList) {
 		foreach (DataInfo.TargetInfo newTargetInfo in newTargetInfoList) {
-			if(newTargetInfo.transform==null || crystalls.Count==0) { return;}
+			if(crystalls.Count==0) { return;}
+			if(newTargetInfo.transform==null) { continue;}
 			if (!requester.Equals(requestTargetInfo.requester)) { return; }
 			if ((Vector3.Distance(transform.position, newTargetInfo.transform.position) < distanceToGetProps)) {
 				if(newTargetInfo.transform==null){return;}

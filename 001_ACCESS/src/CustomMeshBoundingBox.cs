@@ -46,9 +46,8 @@ public class CustomMeshBoundingBox : MonoBehaviour
             if (v == 0)
             {
                 // The nearest object is normally the start node itself at distance zero, so the
-                // chain continues with the second nearest; fewer than two objects makes index 1
-                // invalid.
-                Neighborhoods.Add(new Neighborhood() { transform = firstNeighbor, transformForward = orderedComponents[1].transform });
+                // chain continues with the second nearest, if there is one.
+                Neighborhoods.Add(new Neighborhood() { transform = firstNeighbor, transformForward = count > 1 ? orderedComponents[1].transform : null });
             }
             else
             {
@@ -118,7 +117,7 @@ public class CustomMeshBoundingBox : MonoBehaviour
         Gizmos.color = cubeColor;
         Gizmos.matrix = Matrix4x4.TRS(_transform.TransformPoint(bounds.center), _transform.rotation, Vector3.one);
 
-        var extents = bounds.extents * 2;
+        var extents = Vector3.Scale(bounds.extents * 2, _transform.lossyScale);
         extents.y += additionalHeight;
 
         if (drawSolidBox)

@@ -64,7 +64,8 @@ public static class DinamycsPoolManager {
 	{
         rivalsPool.Clear();
 	    // After this the holder is null, so the next Push or Get creates it again.
-	    GameObject.Destroy(RivalsPoolHolder.gameObject);
+	    if (RivalsPoolHolder != null)
+	        GameObject.Destroy(RivalsPoolHolder.gameObject);
 	}
 
     static Transform RivalsPoolHolder;

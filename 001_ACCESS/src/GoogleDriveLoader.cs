@@ -18,7 +18,7 @@ public class GoogleDriveLoader : MonoBehaviour
 
 	public bool DebugToConsole;
     /// <summary>
-    /// This setting is not passed to the login in OnConnect, which always uses develop.
+    /// The login type OnConnect logs in with.
     /// </summary>
     public TypeLogin loginType = TypeLogin.develop;
 	public string loadLevel;
@@ -153,6 +153,19 @@ public class GoogleDriveLoader : MonoBehaviour
 		Client.Connect();
 	}
 
+	/// <summary>
+	/// A destroyed loader stops answering the table commands and its client's events.
+	/// </summary>
+	protected void OnDestroy()
+	{
+		ComGetTableNames.RemoveEvent(OnComGetTableNames);
+		ComGetTableBoundsByIndex.RemoveEvent(OnComGetTableBoundsByIndex);
+		ComGetTableRangeByIndex.RemoveEvent(OnComGetTableRangeByIndex);
+		if (Client == null) return;
+		Client.OnConnect -= OnConnect;
+		Client.OnDisconnect -= OnDisconnect;
+	}
+
 	private void OnDisconnect(UnityTCPClient client)
 	{
 		if (DebugToConsole && client == Client) Debug.LogWarning("Client.OnDisconnect", gameObject);
@@ -164,7 +177,7 @@ public class GoogleDriveLoader : MonoBehaviour
 		{
 			if (DebugToConsole) Debug.Log("OnConnect", gameObject);
 
-            ServerLogin.Login(TypeLogin.develop);
+            ServerLogin.Login(loginType);
             StartCoroutine(WaitLogin());
 		}
 	}

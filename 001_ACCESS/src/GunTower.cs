@@ -103,15 +103,13 @@ public class GunTower : Tower
 		// Position is read once, so range checks assume the tower never moves.
 		Vector3 myPosition = transform.position;
 
-		float nextCheckTime = Time.realtimeSinceStartup + Random.Range(targetSettings.lookingTimeRange.x, targetSettings.lookingTimeRange.y);
+		float nextCheckTime = Time.time + Random.Range(targetSettings.lookingTimeRange.x, targetSettings.lookingTimeRange.y);
 		while (true)
 		{
 			// With no target a request is sent on every pass; otherwise only after the random
 			// interval.
-			if (target == null || Time.realtimeSinceStartup > nextCheckTime)
+			if (target == null || Time.time > nextCheckTime)
 			{
-				// nextCheckTime is set from Time.time but compared with realtimeSinceStartup, so
-				// the two clocks drift apart when time is scaled or paused.
 				nextCheckTime = Time.time + Random.Range(targetSettings.lookingTimeRange.x, targetSettings.lookingTimeRange.y);
 				ACCESS.Message.Manager.MessageCall<DataInfo.TargetRequestInfo>(this, DataInfo.TargetMessages.ToStringGetFast(DataInfo.TargetMsg.Request_Target_GetNearest), requestTargetInfo);
 			}

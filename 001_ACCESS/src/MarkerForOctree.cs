@@ -21,12 +21,26 @@ public class MarkerForOctree : MonoBehaviour
     public Vector3 point;
 
     /// <summary>
-    /// Starting the loop in Start means position reports run only while this object is enabled.
+    /// The loop starts in Start, again in OnEnable once Start has run, and stops in OnDisable, so
+    /// position reports run only while this component is enabled.
     /// </summary>
     void Start()
     {
         targetInfo.transform = transform;
         StartCoroutine("Walk");
+    }
+
+    void OnEnable()
+    {
+        if (targetInfo.transform)
+        {
+            StartCoroutine("Walk");
+        }
+    }
+
+    void OnDisable()
+    {
+        StopCoroutine("Walk");
     }
 
     IEnumerator Walk()

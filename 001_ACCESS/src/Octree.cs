@@ -56,7 +56,7 @@ public class Octree : MonoBehaviour {
             return null;
 
         OctreeNode current = rootNode;
-        do
+        while (current != null && current.IsParent)
         {
             if (current.bounds.Contains(point))
             {
@@ -75,7 +75,7 @@ public class Octree : MonoBehaviour {
                 }
             }
 
-        } while (current != null && current.IsParent );
+        }
 
         return current;
     }

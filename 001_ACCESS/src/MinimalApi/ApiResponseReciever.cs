@@ -37,31 +37,30 @@ namespace MinimalApi
             // method breaks the callback.
             if( OnInitialize != null )
             {
+                ApiInfoResponse response;
                 try
                 {
                     // A parse failure is turned into an error response with code "-1", so
                     // OnInitialize always gets a response object either way.
-                    var response = JsonFx.Json.JsonReader.Deserialize<ApiInfoResponse>( data );
+                    response = JsonFx.Json.JsonReader.Deserialize<ApiInfoResponse>( data );
 
                     if( response.Error != null )
                     {
                         Debug.LogError( "Error #" + response.Error.Code + ": " + response.Error.Message );
                     }
-
-                    OnInitialize( response );
                 }
                 catch( Exception e )
                 {
-                    var response = new ApiInfoResponse();
+                    response = new ApiInfoResponse();
                     response.Error = new ApiResponse.ErrorData();
                     response.Error.Code = "-1";
                     response.Error.Message = e.ToString();
 
                     // Alert only shows anything in debug builds.
                     Api.Instance.Alert("Error #" + response.Error.Code + ": " + response.Error.Message);
-
-                    OnInitialize( response );
                 }
+
+                OnInitialize( response );
             }
 
             // Blur and focus callbacks are registered even when nobody listens to OnInitialize.
@@ -75,30 +74,29 @@ namespace MinimalApi
             if( OnGetUsersInfo != null )
             {
 
+                UsersInfoResponse response;
                 try
                 {
                     // Uses the same pattern as initialization: a bad payload becomes an error
                     // response with code "-1" instead of an exception.
-                    var response = JsonFx.Json.JsonReader.Deserialize<UsersInfoResponse>( data );
+                    response = JsonFx.Json.JsonReader.Deserialize<UsersInfoResponse>( data );
 
                     if( response.Error != null )
                     {
                         Debug.LogError( "Error #" + response.Error.Code + ": " + response.Error.Message );
                     }
-
-                    OnGetUsersInfo( response );
                 }
                 catch( Exception e )
                 {
-                    var response = new UsersInfoResponse();
+                    response = new UsersInfoResponse();
                     response.Error = new ApiResponse.ErrorData();
                     response.Error.Code = "-1";
                     response.Error.Message = e.ToString();
 
                     Api.Instance.Alert("Error #" + response.Error.Code + ": " + response.Error.Message);
-
-                    OnGetUsersInfo( response );
                 }
+
+                OnGetUsersInfo( response );
             }
         }
 
