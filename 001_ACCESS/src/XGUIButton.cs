@@ -49,7 +49,7 @@ public class XGUIButton : XGUIContainer
                 if (overStyle == null)
                     overStyle = new GUIStyle((style ?? GUI.skin.button));
 
-                overStyle.normal.background = overStyle.active.background ?? overStyle.active.background;
+                overStyle.normal.background = overStyle.active.background ?? overStyle.hover.background;
 
                 GUI.Box(position, guiContent, overStyle);
             }
@@ -105,18 +105,18 @@ public class XGUIButton : XGUIContainer
             case EventType.mouseUp:
                 {
                     // A release counts only after a press on this button, so dragging onto it from
-                    // outside does nothing.
+                    // outside does nothing; any release ends the press and frees the mouse.
                     if (!guiEnabled || !_buttonPressed)
                         return;
 
+                    _buttonPressed = false;
+                    GUIUtility.hotControl = 0;
+
                     if (containerSettings.GetLastCalculatedPosition().Contains(current.mousePosition))
                     {
-                        _buttonPressed = false;
-
                         if (onButtonPressed != null)
                             onButtonPressed();
 
-                        GUIUtility.hotControl = 0;
                         current.Use();
                     }
                 }

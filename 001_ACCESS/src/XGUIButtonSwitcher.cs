@@ -29,13 +29,13 @@ public class XGUIButtonSwitcher : XGUIButtonMessage
         {
             // Both lists toggle the current active state rather than forcing on or off, so a
             // second press reverses the first.
-            objectsForActivation[mi].SetActive(!objectsForActivation[mi].activeInHierarchy);
+            objectsForActivation[mi].SetActive(!objectsForActivation[mi].activeSelf);
         }
 
         countOfMessagens = objectsForDeactivations.Count;
         for (int mi = 0; mi < countOfMessagens; mi++)
         {
-            objectsForDeactivations[mi].SetActive(!objectsForDeactivations[mi].activeInHierarchy);
+            objectsForDeactivations[mi].SetActive(!objectsForDeactivations[mi].activeSelf);
         }
     }
 }

@@ -42,16 +42,17 @@ public class XGUIFloatField : XGUITextField {
 
         //SHADOW
 
-        if (shadowSettings.drawShadow && current.type == EventType.Repaint)
+        if (current.type == EventType.Repaint)
         {
-            // Typed text is parsed back only on Repaint; unparseable text is replaced by the last
-            // valid value.
+            // Typed text is parsed back only on Repaint, shadow drawn or not; unparseable text is
+            // replaced by the last valid value.
             if (shadowSettings.shadowGuiContent.text!=guiContent.text||guiContent.text==string.Empty)
             {
                 float tempParse;
                 if (float.TryParse(guiContent.text, out tempParse))
                 {
                     fieldValue = tempParse;
+                    shadowSettings.shadowGuiContent.text = guiContent.text;
                 }
                 else
                 {
@@ -59,10 +60,13 @@ public class XGUIFloatField : XGUITextField {
                     shadowSettings.shadowGuiContent.text = guiContent.text;
                 }
             }
+        }
+        if (shadowSettings.drawShadow && current.type == EventType.Repaint)
+        {
             GUI.color = shadowSettings.GetColor(guiColor);
             Rect shadowBoxPosition = new Rect(position);
-            shadowBoxPosition.xMin += shadowSettings.shadowOffset.x;
-            shadowBoxPosition.yMin += shadowSettings.shadowOffset.y;
+            shadowBoxPosition.x += shadowSettings.shadowOffset.x;
+            shadowBoxPosition.y += shadowSettings.shadowOffset.y;
             GUI.enabled = false;
             GUI.Label(shadowBoxPosition,shadowSettings.shadowGuiContent, style ?? GUI.skin.textField);
             GUI.enabled = guiEnabledInHierarchy;
@@ -70,7 +74,7 @@ public class XGUIFloatField : XGUITextField {
         }
 
         // The field always shows fieldValue, so edits reach fieldValue only through the parse
-        // above; it runs only while drawShadow is set.
+        // above.
         guiContent.text = GUI.TextField(position, fieldValue.ToString(_strF + maxDigitsAfterDot), style ?? GUI.skin.textField);
 
         GetIsFocused(position, current);

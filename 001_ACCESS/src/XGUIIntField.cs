@@ -33,10 +33,10 @@ public class XGUIIntField : XGUITextField
 
         //SHADOW
 
-        if (shadowSettings.drawShadow && current.type == EventType.Repaint)
+        if (current.type == EventType.Repaint)
         {
-            // On Repaint the edited text is parsed; failed parses keep the old value, and the text
-            // is rewritten in its canonical form, e.g. "007" becomes "7".
+            // On Repaint the edited text is parsed, shadow drawn or not; failed parses keep the old
+            // value, and the text is rewritten in its canonical form, e.g. "007" becomes "7".
             if (shadowSettings.shadowGuiContent.text != guiContent.text || guiContent.text == string.Empty)
             {
                 int tempParse;
@@ -48,13 +48,13 @@ public class XGUIIntField : XGUITextField
                 shadowSettings.shadowGuiContent.text = guiContent.text;
                 
             }
-
-
-
+        }
+        if (shadowSettings.drawShadow && current.type == EventType.Repaint)
+        {
             GUI.color = shadowSettings.GetColor(guiColor);
             Rect shadowBoxPosition = new Rect(position);
-            shadowBoxPosition.xMin += shadowSettings.shadowOffset.x;
-            shadowBoxPosition.yMin += shadowSettings.shadowOffset.y;
+            shadowBoxPosition.x += shadowSettings.shadowOffset.x;
+            shadowBoxPosition.y += shadowSettings.shadowOffset.y;
             GUI.enabled = false;
             GUI.Label(shadowBoxPosition, shadowSettings.shadowGuiContent, style ?? GUI.skin.textField);
             GUI.enabled = guiEnabledInHierarchy;

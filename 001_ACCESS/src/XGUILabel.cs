@@ -48,11 +48,9 @@ public class XGUILabel : XGUIContainer
                     }
 
 
-                    // The offset moves only xMin and yMin, so the shadow rect also shrinks by the
-                    // offset.
                     Rect shadowBoxPosition = new Rect(position);
-                    shadowBoxPosition.xMin += shadowSettings.shadowOffset.x;
-                    shadowBoxPosition.yMin += shadowSettings.shadowOffset.y;
+                    shadowBoxPosition.x += shadowSettings.shadowOffset.x;
+                    shadowBoxPosition.y += shadowSettings.shadowOffset.y;
 
                     GUI.Label(shadowBoxPosition, shadowSettings.shadowGuiContent, style ?? GUI.skin.label);
                     GUI.color = colorPrevious;

@@ -49,8 +49,8 @@ public class XGUIMotionFx : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing the data maps after restoring is needed because each effect coroutine adds its
-    /// target with Dictionary.Add, which throws on a duplicate key on the next enable.
+    /// Clearing the data maps after restoring is needed because an effect coroutine reuses the
+    /// values saved for its target, which would be stale on the next enable.
     /// </summary>
     void OnDisable()
     {
@@ -123,10 +123,9 @@ public class XGUIMotionFx : MonoBehaviour
                         cnts.timeWaveFactor = Mathf.Abs(timeWaveFactor) * order;
                         if (Mathf.Abs(cnts.customTimeWaveOrder) > 0)
                         {
-                            // A custom order shortens the delay: with factor 0.2,
-                            // customTimeWaveOrder 3 and order 2 the delay is 0.4 - 2*2 = -3.6,
-                            // which is not positive, so no wave pause happens.
-                            cnts.timeWaveFactor -= Mathf.Abs(cnts.customTimeWaveOrder - 1) * order;
+                            // A custom order sets the entry's slot: with factor 0.2 and
+                            // customTimeWaveOrder 3 the delay is 0.2 * 2 = 0.4.
+                            cnts.timeWaveFactor = Mathf.Abs(timeWaveFactor) * Mathf.Abs(cnts.customTimeWaveOrder - 1);
                         }
                         order++;
                     }
@@ -180,7 +179,7 @@ public class XGUIMotionFx : MonoBehaviour
                     cnts.timeWaveFactor = Mathf.Abs(timeWaveFactor) * order;
                     if (Mathf.Abs(cnts.customTimeWaveOrder) > 0)
                     {
-                        cnts.timeWaveFactor -= Mathf.Abs(cnts.customTimeWaveOrder - 1) * order;
+                        cnts.timeWaveFactor = Mathf.Abs(timeWaveFactor) * Mathf.Abs(cnts.customTimeWaveOrder - 1);
                     }
                     order++;
                 }
@@ -220,7 +219,12 @@ public class XGUIMotionFx : MonoBehaviour
             targetSettings.Add(cnt != null ? cnt.containerSettings.position.GetRect() : new Rect());
         }
 
-        AppieranceData.Add(target, targetSettings);
+        // While an earlier effect on this entry runs, the sizes it saved stay the ones to reach.
+        if (!AppieranceData.ContainsKey(target))
+        {
+            AppieranceData.Add(target, targetSettings);
+        }
+        targetSettings = AppieranceData[target];
 
         float currentTime = 0;
 
@@ -307,7 +311,11 @@ public class XGUIMotionFx : MonoBehaviour
             targetSettings.Add(cnt != null ? cnt.guiColor : Color.clear);
         }
 
-        AlphaData.Add(target, targetSettings);
+        if (!AlphaData.ContainsKey(target))
+        {
+            AlphaData.Add(target, targetSettings);
+        }
+        targetSettings = AlphaData[target];
 
         float currentTime = 0;
 

@@ -47,10 +47,8 @@ public class XGUIPasswordField : XGUILabel
         {
             GUI.color = shadowSettings.GetColor(guiColor);
             Rect position2 = new Rect(position);
-            // Moving only xMin and yMin shrinks the shadow rather than shifting it. For example,
-            // offset (2, 2) on a 100×20 field gives x + 2 and width 98.
-            position2.xMin += shadowSettings.shadowOffset.x;
-            position2.yMin += shadowSettings.shadowOffset.y;
+            position2.x += shadowSettings.shadowOffset.x;
+            position2.y += shadowSettings.shadowOffset.y;
             // A label with the masked text: a second password field would take a control ID at
             // Repaint only, shifting the IDs of this field and every later control.
             GUI.Label(position2, new GUIContent(new string(this._mask, shadowSettings.shadowGuiContent.text.Length)),

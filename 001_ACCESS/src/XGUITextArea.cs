@@ -38,15 +38,14 @@ public class XGUITextArea : XGUILabel
         {
             GUIStyle gUIStyle = GetStyle();
             Color oldColor = GUI.color;
-            // The shadow is a plain label, so it is not editable. Offsetting xMin and yMin shrinks
-            // it rather than moving it.
+            // The shadow is a plain label, so it is not editable.
             if (shadowSettings.drawShadow && current.type == EventType.Repaint)
             {
                 GUI.color = shadowSettings.GetColor(guiColor);
 
                 Rect position2 = new Rect(position);
-                position2.xMin += shadowSettings.shadowOffset.x;
-                position2.yMin += shadowSettings.shadowOffset.y;
+                position2.x += shadowSettings.shadowOffset.x;
+                position2.y += shadowSettings.shadowOffset.y;
                 GUI.Label(position2, shadowSettings.shadowGuiContent,
                     (gUIStyle != null) ? gUIStyle : GUIStyle.none);
 

@@ -51,8 +51,8 @@ public class XGUITextField : XGUILabel
 
                 var rect = new Rect(position);
 
-                rect.xMin += shadowSettings.shadowOffset.x;
-                rect.yMin += shadowSettings.shadowOffset.y;
+                rect.x += shadowSettings.shadowOffset.x;
+                rect.y += shadowSettings.shadowOffset.y;
 
                 GUI.enabled = false;
                 GUI.Label(rect, shadowSettings.shadowGuiContent, style ?? GUI.skin.textField);

@@ -60,7 +60,16 @@ public class GuiTests
 		Start();
 		foreach (string b in new[] { "Callback", "DisabledButton", "Message", "UnityMessage", "OnTexture" }) GuiScene.Press(b);
 		Assert.Equal(new[] { "callback Callback", "message Game_Bank_OpenBankMenu from Message", "unity message PlayFx on Fx", "callback OnTexture" }, GuiScene.Did);
+		// Number fields take typed text with their shadow off too; turned on, the shadow shows the new value.
+		GuiScene.Get<XGUIIntField>("Int").shadowSettings.drawShadow = false;
 		GuiScene.Type("Int", "7");
+		XGUIFloatField f = GuiScene.Get<XGUIFloatField>("Float");
+		f.shadowSettings.drawShadow = false;
+		GuiScene.Type("Float", "\b7");
+		f.shadowSettings.drawShadow = true;
+		Host.Step();
+		Assert.Equal(1.51f, f.fieldValue, 2);
+		Assert.Contains(GUIDrawList.Items, i => i.kind == "Label" && i.text == "1.51");
 		GuiScene.Type("Password", "secret99x");
 		GuiScene.Type("Area", "a\nb");
 		Assert.Equal(427, GuiScene.Get<XGUIIntField>("Int").fieldValue);
@@ -87,9 +96,27 @@ public class GuiTests
 	}
 
 	[Fact]
+	public void MotionFxGrowsAndFadesInTheContainersPastAnEmptySlot()
+	{
+		Start();
+		// The grow entry holds the title, an empty slot and the corner; the fade entry gets an empty slot first.
+		Near(new Rect(20.24f, 15.68f, 200, 24), Item("Label", "Hello XGUI").screenRect);
+		XGUIContainer label = GuiScene.Get<XGUIContainer>("FxLabel");
+		UnityEngine.Object.FindObjectOfType<XGUIMotionFx>().observed[1].containers.Insert(0, null);
+		GuiScene.Press("UnityMessage");
+		Host.RunSeconds(0.2f);
+		float fading = label.guiColor.a;
+		Host.RunSeconds(0.5f);
+		Assert.True(fading < 1 && label.guiColor.a == 1, fading + " then " + label.guiColor.a);
+	}
+
+	[Fact]
 	public void MobileScrollViewPassesClicksToItsButtonsAndScrollsOnADragThenSlidesOn()
 	{
 		Start();
+		// Pressed, dragged off and released outside the view: no callback, and the next clicks still count.
+		Rect c = Item("Label", "Cell2").screenRect;
+		GuiScene.DragGui(c.center.x, c.center.y, c.center.x, c.center.y + 100, 1);
 		GuiScene.Press("Cell1");
 		GuiScene.Press("Cell2");
 		Assert.Equal(new[] { "callback Cell1", "callback Cell2" }, GuiScene.Did);
