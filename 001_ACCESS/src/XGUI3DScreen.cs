@@ -22,7 +22,7 @@ public class XGUI3DScreen : MonoBehaviour
 	{
 		// Keeps the material on the current render texture, which the controller may replace at
 		// any time.
-		if (materialWithRenderTexture.mainTexture != xGuiOnGuiController.settings3D.renderTexture)
+		if (xGuiOnGuiController && materialWithRenderTexture.mainTexture != xGuiOnGuiController.settings3D.renderTexture)
 		{
 			materialWithRenderTexture.mainTexture = xGuiOnGuiController.settings3D.renderTexture;
 		}

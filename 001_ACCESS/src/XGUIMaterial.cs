@@ -43,10 +43,9 @@ public class XGUIMaterial : XGUIContainer
                 return;
             }
 
-            // Without pixelPerfect, texture coordinates equal the texture's pixel size, so the
-            // texture repeats that many times across the rect.
-            float tilingWidth=material.mainTexture.width;
-            float tilingHeight=material.mainTexture.height;
+            // Without pixelPerfect, the texture repeats tilingX by tilingY times across the rect.
+            float tilingWidth=tilingX;
+            float tilingHeight=tilingY;
 
             if (pixelPerfect)
             {

@@ -53,6 +53,11 @@ public class XGUIOnGUI : MonoBehaviour
 
     void OnDestroy()
     {
+        // Frees the texture made here; an assigned asset is left as it is.
+        if (settings3D.renderTexture && settings3D.renderTexture.hideFlags == HideFlags.DontSave)
+        {
+            DestroyImmediate(settings3D.renderTexture);
+        }
     }
 
     /// <summary>
@@ -143,13 +148,16 @@ public class XGUIOnGUI : MonoBehaviour
 
                     if (settings3D.renderTexture)
                     {
-                        Resources.UnloadAsset(settings3D.renderTexture);
-                        settings3D.renderTexture.width = (int)rect.width;
-                        settings3D.renderTexture.height = (int)rect.height;
                         // The replacement keeps the old texture's depth and format at the new
                         // size.
                         var r = new RenderTexture((int)rect.width, (int)rect.height, settings3D.renderTexture.depth, settings3D.renderTexture.format);
-                        Destroy(settings3D.renderTexture);
+                        r.hideFlags = HideFlags.DontSave;
+                        // Only a texture made here is freed (at once, as edit mode can't use
+                        // Destroy); an assigned asset is left as it is.
+                        if (settings3D.renderTexture.hideFlags == HideFlags.DontSave)
+                        {
+                            DestroyImmediate(settings3D.renderTexture);
+                        }
                         settings3D.renderTexture = r;
                     }
                     else
@@ -272,7 +280,7 @@ public class XGUIOnGUI : MonoBehaviour
                 if (cmp.containerSettings != null)
                 {
                     Rect pos = cmp.containerSettings.CalculatePosition(null, cmp, current);
-                    // The rotation pivot is the top-left corner of the computed rect.
+                    // The rotation pivot is measured from the top-left corner of the computed rect.
                     cmp.containerSettings.rotationSettings.RotateBegin(pos, new Vector2(pos.x,pos.y));
                 }
                 else
@@ -299,11 +307,12 @@ public class XGUIOnGUI : MonoBehaviour
 
                 GUI.enabled = oldGuiEnabled;
             }
+        }
 
-            if (needsRescan)
-            {
-                RescanHierarchy(false);
-            }
+        // Rebuilt once after the loop, not while it is being walked.
+        if (needsRescan)
+        {
+            RescanHierarchy(false);
         }
     }
     #endregion

@@ -244,7 +244,7 @@ public class XGUIScrollViewMobile : XGUIContainer
 
         while (Time.realtimeSinceStartup < endTime)
         {
-            float resist = maxPixelsPerSecond * scrollingCurve.Evaluate(Time.realtimeSinceStartup - time) * Time.deltaTime;
+            float resist = maxPixelsPerSecond * scrollingCurve.Evaluate(Time.realtimeSinceStartup - (endTime - time)) * Time.deltaTime;
 
             if (slidingMode == SlidingMode.vertical)
             {

@@ -38,6 +38,7 @@ namespace UnityEngine
             if (t <= 0) obj._destroyPending = true;
             Engine.DestroyLater(obj, t > 0 ? Time.time + t : -1);
         }
+        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);

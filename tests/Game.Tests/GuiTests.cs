@@ -55,6 +55,40 @@ public class GuiTests
 	}
 
 	[Fact]
+	public void NestedRotationUntiledMaterialAndTheScreenTexturesFollowTheirSettings()
+	{
+		Start();
+		// A slider at (100, 50) in the panel, turned 90 degrees about its centre (160.24, 67.68) on screen.
+		XGUIHorizontalSlider s = GuiScene.Get<XGUIHorizontalSlider>("HSlider");
+		s.transform.parent = GuiScene.Get<XGUIContainer>("Panel").transform;
+		s.containerSettings.position.x.value = s.containerSettings.position.width.value = 100;
+		s.containerSettings.position.y.value = 50;
+		s.containerSettings.rotationSettings.useRotation = true;
+		s.containerSettings.rotationSettings.rotationAngle = 90;
+		GuiScene.Root.RescanHierarchy(true);
+		XGUIMaterial m = GuiScene.Get<XGUIMaterial>("Material");
+		m.pixelPerfect = false;
+		m.tilingX = 3;
+		// The 3D screen before its controller is set; the controller's texture assigned as an asset of another size.
+		XGUI3DScreen quad = GuiScene.Get<XGUI3DScreen>("ScreenQuad");
+		XGUIOnGUI screen = quad.xGuiOnGuiController;
+		quad.xGuiOnGuiController = null;
+		RenderTexture asset = new RenderTexture(100, 50, 16);
+		screen.settings3D.renderTexture = asset;
+		World.Log.Clear();
+		Host.Step();
+		Near(new Rect(150.24f, 17.68f, 20, 100), Item("HorizontalSlider", "2").screenRect);
+		Item("GLQuads", "tiles uv 3x1");
+		Assert.DoesNotContain(World.Log, l => l.StartsWith("Exception"));
+		RenderTexture made = screen.settings3D.renderTexture;
+		Assert.True(asset && asset.width == 100 && made.width == 256 && made.height == 128);
+		// A texture made here is freed when the size changes again.
+		screen.settings3D.position.width.value = 300;
+		Host.Step();
+		Assert.True(made == null && screen.settings3D.renderTexture.width == 300);
+	}
+
+	[Fact]
 	public void ButtonsFieldsAndSlidersReactAndFocusStaysWithTheTypedField()
 	{
 		Start();

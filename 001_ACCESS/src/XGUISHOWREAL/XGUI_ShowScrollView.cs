@@ -49,7 +49,7 @@ namespace XGUISHOWREAL
                 _totalMaxCount = childrensCount;
 
                 //FINAL INIT ALL
-                UpdateChildrens(100);
+                UpdateChildrens(childrensCount);
             }
             GetComponent<XGUIContainer>().RescanHierarchy(false);
         }
