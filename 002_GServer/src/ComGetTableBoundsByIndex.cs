@@ -101,7 +101,7 @@ namespace GServer
             }
              
             ComGetTableBoundsByIndex empty = default(ComGetTableBoundsByIndex);
-            if (empty.LocalId == (UIN)null) { empty.LocalId = UIN.EmptyUin; }
+            empty.LocalId = UIN.EmptyUin;
             return empty;
         }
         public IGCommand FillCommand(Dictionary<string, string> dic)//$FCO$ /$CFCO$

@@ -99,11 +99,10 @@ namespace GServer
                 return res;//$CFC$
             }
              
-            // These defaults are set on this instance, not on the returned value, so the default
-            // returned below keeps a null TableName and LocalId.
-            if (TableName == null) { TableName = ""; }
-            if (LocalId == (UIN)null) { LocalId = UIN.EmptyUin; }
-            return default(ComGetTableBoundsByName);
+            ComGetTableBoundsByName empty = default(ComGetTableBoundsByName);
+            empty.TableName = "";
+            empty.LocalId = UIN.EmptyUin;
+            return empty;
         }
         public IGCommand FillCommand(Dictionary<string, string> dic)//$FCO$ /$CFCO$
         {

@@ -82,8 +82,8 @@ namespace GServer
                 return res;//$CFC$
             }
             ComGetTableNames empty = default(ComGetTableNames);
-            if (empty.Names == null) { empty.Names = new TableNamesList(); }
-            if (empty.LocalId == (UIN)null) { empty.LocalId = UIN.EmptyUin; }
+            empty.Names = new TableNamesList();
+            empty.LocalId = UIN.EmptyUin;
             return empty;
         }
         public IGCommand FillCommand(Dictionary<string, string> dic)//$FCO$ /$CFCO$

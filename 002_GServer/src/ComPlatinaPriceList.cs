@@ -79,7 +79,7 @@ namespace GServer
 
     /// <summary>
     /// When enough fields are supplied, a default command is returned without reading any of them;
-    /// otherwise the price list is created on this copy, and a default command is still returned.
+    /// otherwise a default command with an empty price list is returned.
     /// </summary>
     public IGCommand FillCommand(string[] fieldList)
     {
@@ -89,14 +89,9 @@ namespace GServer
         return default(ComPlatinaPriceList);
       }
 
-      // The struct is a value type, so this assignment changes only the copy that this call runs
-      // on.
-      if (price == null)
-      {
-        price = new DonatePriceList();
-      }
-      
-      return default(ComPlatinaPriceList);
+      ComPlatinaPriceList empty = default(ComPlatinaPriceList);
+      empty.price = new DonatePriceList();
+      return empty;
     }
 
     public IGCommand FillCommand(Dictionary<string, string> dic)

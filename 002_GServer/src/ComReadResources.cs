@@ -73,8 +73,8 @@ namespace GServer
     }
 
     /// <summary>
-    /// If any field is supplied, a default command is returned; the money list is created only on
-    /// this copy when the array is empty.
+    /// If any field is supplied, a default command is returned; an empty array gives a default
+    /// command with an empty money list.
     /// </summary>
     public IGCommand FillCommand(string[] fieldList)
     {
@@ -84,12 +84,9 @@ namespace GServer
         return default(ComReadResources);
       }
 
-      if (money == null)
-      {
-        money = new MoneyList();
-      }
-      
-      return default(ComReadResources);
+      ComReadResources empty = default(ComReadResources);
+      empty.money = new MoneyList();
+      return empty;
     }
 
     public IGCommand FillCommand(Dictionary<string, string> dic)

@@ -76,7 +76,7 @@ namespace GServer
             }
                   
             ComRefreshTablesFinished empty = default(ComRefreshTablesFinished);
-            if (empty.LocalId == (UIN)null) { empty.LocalId = UIN.EmptyUin; }
+            empty.LocalId = UIN.EmptyUin;
             return empty;
         }
         public IGCommand FillCommand(Dictionary<string, string> dic)//$FCO$ /$CFCO$

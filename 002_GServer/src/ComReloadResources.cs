@@ -88,10 +88,7 @@ result[ 0 ] = "accID";
       }
 
       ComReloadResources empty = default(ComReloadResources);
-      if (empty.accID == null)
-      {
-          empty.accID = UIN.EmptyUin;
-      }
+      empty.accID = UIN.EmptyUin;
       
       return empty;
     }
