@@ -13,7 +13,7 @@ namespace GServer {
         public virtual  UIN ClassID
         {
             get {
-                return _ClassID;;
+                return _ClassID;
             }
         }
         public UIN ObjectKeyID
@@ -96,7 +96,7 @@ namespace GServer {
         public virtual  UIN ClassID
         {
             get {
-                return _ClassID;;
+                return _ClassID;
             }
         }
         public UIN ObjectKeyID
