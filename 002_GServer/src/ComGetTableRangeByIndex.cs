@@ -447,7 +447,6 @@ namespace GServer
 		{
 			using (GBufferReader pr = new GBufferReader(data))
 			{
-				ComGetTableRangeByIndex obj2 = default(ComGetTableRangeByIndex);
 				pr.ReadUIN("Command = ComGetTableRangeByIndex.Pusto");
 				ComGetTableRangeByIndex obj = default(ComGetTableRangeByIndex);
 				obj.cl = null;
@@ -462,8 +461,7 @@ namespace GServer
 				obj.TableIndex = pr.ReadOptimizedInt32("Command = ComGetTableRangeByIndex.TableIndex");
 				obj.Result = (GoogleDocsCommandResult)pr.ReadInt32();
 				obj.LocalId = pr.ReadOptimizedUIN("Command = ComGetTableRangeByIndex.LocalId");
-				obj2 = obj;
-				return obj2;
+				return obj;
 			}
 		}
 

@@ -458,7 +458,6 @@ namespace GServer
 		{
 			using (GBufferReader pr = new GBufferReader(data))
 			{
-				ComGetTableRangeByName obj2 = default(ComGetTableRangeByName);
 				pr.ReadUIN("Command = ComGetTableRangeByName.Pusto");
 				ComGetTableRangeByName obj = default(ComGetTableRangeByName);
 				obj.cl = null;
@@ -473,8 +472,7 @@ namespace GServer
 				obj.TableRange = (TableRange)GObjectManager.Deserialize(pr);
 				obj.Result = (GoogleDocsCommandResult)pr.ReadInt32();
 				obj.LocalId = pr.ReadOptimizedUIN("Command = ComGetTableRangeByName.LocalId");
-				obj2 = obj;
-				return obj2;
+				return obj;
 			}
 		}
 

@@ -391,7 +391,6 @@ namespace GServer
 		{
 			using (GBufferReader pr = new GBufferReader(data))
 			{
-				ComRefreshTables obj2 = default(ComRefreshTables);
 				// Skips the leading command id written by Build; its value is not checked here.
 				pr.ReadUIN("Command = ComRefreshTables.Pusto");
 				ComRefreshTables obj = default(ComRefreshTables);
@@ -399,8 +398,7 @@ namespace GServer
 				obj.CommandToID = pr.ReadOptimizedUIN("Command = ComRefreshTables.CommandToID");
 				obj.Result = pr.ReadOptimizedBoolean("Command = ComRefreshTables.Result");
 				obj.LocalId = pr.ReadOptimizedUIN("Command = ComRefreshTables.LocalId");
-				obj2 = obj;
-				return obj2;
+				return obj;
 			}
 		}
 
