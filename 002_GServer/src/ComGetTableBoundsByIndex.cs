@@ -322,7 +322,7 @@ namespace GServer
                 // The leading command id is read only to advance past it; the struct's own id is
                 // fixed by Commandid.
                 var pustoName = gbr.ReadUIN("Command = ComGetTableBoundsByIndex.Pusto"); 
-                return (ComGetTableBoundsByIndex)new ComGetTableBoundsByIndex()
+                return new ComGetTableBoundsByIndex()
                 {
                     cl = null,
                     CommandToID = gbr.ReadOptimizedUIN("Command = ComGetTableBoundsByIndex.CommandToID"),

@@ -316,7 +316,7 @@ namespace GServer
             {
                 // The leading command id is read only to advance the reader.
                 var pustoName = gbr.ReadUIN("Command = ComGetTableBoundsByName.Pusto"); 
-                return (ComGetTableBoundsByName)new ComGetTableBoundsByName()
+                return new ComGetTableBoundsByName()
                 {
                     cl = null,
                     CommandToID = gbr.ReadOptimizedUIN("Command = ComGetTableBoundsByName.CommandToID"),

@@ -297,7 +297,7 @@ namespace GServer
             {
                 // The leading command id is read only to advance the reader.
                 var pustoName = gbr.ReadUIN("Command = ComGetTableNames.Pusto"); 
-                return (ComGetTableNames)new ComGetTableNames()
+                return new ComGetTableNames()
                 {
                     cl = null,
                     CommandToID = gbr.ReadOptimizedUIN("Command = ComGetTableNames.CommandToID"),

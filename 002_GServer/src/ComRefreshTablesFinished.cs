@@ -275,7 +275,7 @@ namespace GServer
             {
                 // The leading command id is read only to advance the reader.
                 var pustoName = gbr.ReadUIN("Command = ComRefreshTablesFinished.Pusto"); 
-                return (ComRefreshTablesFinished)new ComRefreshTablesFinished()
+                return new ComRefreshTablesFinished()
                 {
                     cl = null,
                     CommandToID = gbr.ReadOptimizedUIN("Command = ComRefreshTablesFinished.CommandToID"),

@@ -266,7 +266,7 @@ result[ 0 ] = "accID";
         
         // accID uses the optimized UIN encoding, the same as CommandToID; Decode must read it with
         // ReadOptimizedUIN.
-        bw.WriteOptimized((UIN)this.accID);
+        bw.WriteOptimized(this.accID);
         
         return (bw.ToArray());
       }
@@ -325,7 +325,7 @@ result[ 0 ] = "accID";
         result = default(ComReloadResources);
         result.cl = null;
         result.CommandToID = br.ReadOptimizedUIN("Command = ComReloadResources.CommandToID");
-        result.accID = ((UIN)br.ReadOptimizedUIN("Command = ComReloadResources.accID"));
+        result.accID = (br.ReadOptimizedUIN("Command = ComReloadResources.accID"));
         
 
         return (result);

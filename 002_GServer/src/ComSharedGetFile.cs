@@ -279,7 +279,7 @@ namespace GServer
 					
 				ComSharedGetFile cd = new ComSharedGetFile();
 				cd.cl = null;
-				cd.CommandToID = (UIN)br.ReadOptimizedUIN();
+				cd.CommandToID = br.ReadOptimizedUIN();
 				cd.FileName = br.ReadOptimizedString();
 					return cd;
 				}

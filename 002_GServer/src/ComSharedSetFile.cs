@@ -333,11 +333,11 @@ namespace GServer
 				ComSharedSetFile cd = new ComSharedSetFile();
 				// The connection is filled in later by Execute.
 				cd.cl = null;
-				cd.CommandToID = (UIN)br.ReadOptimizedUIN();
+				cd.CommandToID = br.ReadOptimizedUIN();
 				cd.FileName = br.ReadOptimizedString();
 				cd.ProjectName = br.ReadOptimizedString();
 				cd.FileData = br.ReadOptimizedBytes();
-				cd.ClientID = (UIN)br.ReadOptimizedUIN();
+				cd.ClientID = br.ReadOptimizedUIN();
 					return cd;
 				}
 			}

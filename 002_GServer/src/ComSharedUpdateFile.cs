@@ -278,7 +278,7 @@ namespace GServer
 					
 				ComSharedUpdateFile cd = new ComSharedUpdateFile();
 				cd.cl = null;
-				cd.CommandToID = (UIN)br.ReadOptimizedUIN();
+				cd.CommandToID = br.ReadOptimizedUIN();
 				cd.FileName = br.ReadOptimizedString();
 					return cd;
 				}

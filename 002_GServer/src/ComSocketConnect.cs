@@ -279,8 +279,8 @@ namespace GServer
 					
 				ComSocketConnect cd = new ComSocketConnect();
 				cd.cl = null;
-				cd.CommandToID = (UIN)br.ReadOptimizedUIN();
-				cd.ConnectionID = (UIN)br.ReadOptimizedUIN();
+				cd.CommandToID = br.ReadOptimizedUIN();
+				cd.ConnectionID = br.ReadOptimizedUIN();
 					return cd;
 				}
 			}

@@ -278,7 +278,7 @@ namespace GServer
 					
 				ComSocketPing cd = new ComSocketPing();
 				cd.cl = null;
-				cd.CommandToID = (UIN)br.ReadOptimizedUIN();
+				cd.CommandToID = br.ReadOptimizedUIN();
 				cd.Ping = br.ReadOptimizedInt32();
 					return cd;
 				}
