@@ -321,7 +321,7 @@ namespace GServer
             {
                 // The leading command id is read only to advance past it; the struct's own id is
                 // fixed by Commandid.
-                var pustoName = gbr.ReadUIN("Command = ComGetTableBoundsByIndex.Pusto"); 
+                gbr.ReadUIN("Command = ComGetTableBoundsByIndex.Pusto"); 
                 return new ComGetTableBoundsByIndex()
                 {
                     cl = null,

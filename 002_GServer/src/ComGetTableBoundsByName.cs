@@ -315,7 +315,7 @@ namespace GServer
             using (GBufferReader gbr = new GBufferReader(data))
             {
                 // The leading command id is read only to advance the reader.
-                var pustoName = gbr.ReadUIN("Command = ComGetTableBoundsByName.Pusto"); 
+                gbr.ReadUIN("Command = ComGetTableBoundsByName.Pusto"); 
                 return new ComGetTableBoundsByName()
                 {
                     cl = null,

@@ -296,7 +296,7 @@ namespace GServer
             using (GBufferReader gbr = new GBufferReader(data))
             {
                 // The leading command id is read only to advance the reader.
-                var pustoName = gbr.ReadUIN("Command = ComGetTableNames.Pusto"); 
+                gbr.ReadUIN("Command = ComGetTableNames.Pusto"); 
                 return new ComGetTableNames()
                 {
                     cl = null,

@@ -274,7 +274,7 @@ namespace GServer
             using (GBufferReader gbr = new GBufferReader(data))
             {
                 // The leading command id is read only to advance the reader.
-                var pustoName = gbr.ReadUIN("Command = ComRefreshTablesFinished.Pusto"); 
+                gbr.ReadUIN("Command = ComRefreshTablesFinished.Pusto"); 
                 return new ComRefreshTablesFinished()
                 {
                     cl = null,
