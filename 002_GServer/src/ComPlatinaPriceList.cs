@@ -240,8 +240,7 @@ namespace GServer
 
     public void RemoveEvent<T>(UIN dmid, T e)
     {
-      object obj = e;
-      _ComPlatinaPriceListEvent comEvent = obj as _ComPlatinaPriceListEvent;
+      _ComPlatinaPriceListEvent comEvent = e as _ComPlatinaPriceListEvent;
       lock (GCommands.ComLocker) if (comEvent != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= comEvent;
     }
 

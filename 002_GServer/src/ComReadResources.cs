@@ -231,8 +231,7 @@ namespace GServer
 
     public void RemoveEvent<T>(UIN dmid, T e)
     {
-      object obj = e;
-      _ComReadResourcesEvent comEvent = obj as _ComReadResourcesEvent;
+      _ComReadResourcesEvent comEvent = e as _ComReadResourcesEvent;
       lock (GCommands.ComLocker) if (comEvent != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= comEvent;
     }
 

@@ -248,8 +248,7 @@ result[ 0 ] = "accID";
 
     public void RemoveEvent<T>(UIN dmid, T e)
     {
-      object obj = e;
-      _ComReloadResourcesEvent comEvent = obj as _ComReloadResourcesEvent;
+      _ComReloadResourcesEvent comEvent = e as _ComReloadResourcesEvent;
       lock (GCommands.ComLocker) if (comEvent != null && GCommands.RemoveModuleItem(dmid, CommandID, e)) onCommand -= comEvent;
     }
 
