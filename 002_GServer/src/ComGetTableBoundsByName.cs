@@ -88,7 +88,8 @@ namespace GServer
         public IGCommand FillCommand(string[] fieldList)//$FC$ /$CFC$
         {
             // Slot 3 is never filled by GetFieldValueList, so a valid list has five entries with
-            // index 3 left null; shorter lists fall through to an all-default command.
+            // index 3 left null; shorter lists fall through to a default command with an empty
+            // TableName and LocalId.
             if (fieldList.Length >= 5)
             {
                 ComGetTableBoundsByName res = default(ComGetTableBoundsByName);
