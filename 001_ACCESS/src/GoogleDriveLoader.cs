@@ -193,9 +193,9 @@ public class GoogleDriveLoader : MonoBehaviour
             yield return null;
             if(UnityTCPClient.mainClient.UserID != UIN.EmptyUin)
             {
-                Client.SendCommand(new ComGetTables(), new object[0]);
+                Client.SendCommand(new ComGetTables());
 
-                Client.SendCommand(new ComGetTableNames(), new object[0]);
+                Client.SendCommand(new ComGetTableNames());
                 break;
             }
         }
@@ -228,7 +228,7 @@ public class GoogleDriveLoader : MonoBehaviour
 
 		for (int i = 0, j = com.Names.Items.Count; i < j; i++)
 		{
-			Client.SendCommand(new ComGetTableBoundsByIndex() {TableIndex = i}, new object[0]);
+			Client.SendCommand(new ComGetTableBoundsByIndex() {TableIndex = i});
 		}
 	}
 
@@ -252,7 +252,7 @@ public class GoogleDriveLoader : MonoBehaviour
 			TableIndex = com.TableIndex,
 			EndRow = tableBounds.Rows,
 			EndColumn = tableBounds.Columns
-		}, new object[0]);
+		});
 	}
 
 	/// <summary>
