@@ -57,9 +57,9 @@ public class XGUIMotionFx : MonoBehaviour
         fxInProgress = false;
 
         //Возврат данных которые были изменены
-        foreach (var cnt in AppieranceData)
+        foreach (var saved in AppieranceData)
         {
-            TargetContainerSettings target = cnt.Key;
+            TargetContainerSettings target = saved.Key;
             if (target != null)
             {
                 for (int i = 0; i < target.containers.Count; i++)
@@ -68,16 +68,16 @@ public class XGUIMotionFx : MonoBehaviour
                     if (observeTarget != null)
                     {
                         // The saved list holds one entry per container index, null ones included.
-                        observeTarget.containerSettings.position.SetRect(cnt.Value[i]);
+                        observeTarget.containerSettings.position.SetRect(saved.Value[i]);
                     }
                 }
             }
         }
         AppieranceData.Clear();
 
-        foreach (var cnt in AlphaData)
+        foreach (var saved in AlphaData)
         {
-            TargetContainerSettings target = cnt.Key;
+            TargetContainerSettings target = saved.Key;
             if (target != null)
             {
                 for (int i = 0; i < target.containers.Count; i++)
@@ -85,7 +85,7 @@ public class XGUIMotionFx : MonoBehaviour
                     XGUIContainer observeTarget = target.containers[i];
                     if (observeTarget != null)
                     {
-                        observeTarget.guiColor = cnt.Value[i];
+                        observeTarget.guiColor = saved.Value[i];
                     }
                 }
             }
@@ -109,7 +109,7 @@ public class XGUIMotionFx : MonoBehaviour
 
             if (cnts.curve == null)
             {
-                cnts.curve = AnimationCurve.EaseInOut(0, 0, 1, 1); ;
+                cnts.curve = AnimationCurve.EaseInOut(0, 0, 1, 1);
             }
 
             if (cnts != null)
