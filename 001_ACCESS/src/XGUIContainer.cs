@@ -255,7 +255,7 @@ public class XGUIContainer : MonoBehaviour
         }
         float X = 0;
         float HORIZONTAL_XANCHOR = 0;
-        float heightMAX = 0;
+        float firstRowWidth = 0;
         
         float calculatedHeight = 0;
         int verticalIndex=0;
@@ -279,7 +279,7 @@ public class XGUIContainer : MonoBehaviour
                 {
                     // Width is taken only from the first row, so with wrapping the returned width
                     // assumes later rows are no wider.
-                    heightMAX = HORIZONTAL_XANCHOR + layoutSettings.horizontalPadding;
+                    firstRowWidth = HORIZONTAL_XANCHOR + layoutSettings.horizontalPadding;
                 }
                 
                 
@@ -297,8 +297,7 @@ public class XGUIContainer : MonoBehaviour
 
         }
 
-        Vector2 result=new Vector2(wordWrap ? heightMAX : X + layoutSettings.horizontalPadding, calculatedHeight);
-       return result;
+        return new Vector2(wordWrap ? firstRowWidth : X + layoutSettings.horizontalPadding, calculatedHeight);
     }
 
     /// <summary>
@@ -314,7 +313,7 @@ public class XGUIContainer : MonoBehaviour
 
         float Y = 0;
         float VERTICAL_YANCHOR = 0;
-        float width = 0;
+        float firstColumnHeight = 0;
         int horizontalIndex=0;
         // Here wrapping needs more than one per line, unlike the -1 test in the horizontal layout.
         bool wordWrap= layoutSettings.maxContainersPerLine>1;
@@ -332,7 +331,7 @@ public class XGUIContainer : MonoBehaviour
 
                 VERTICAL_YANCHOR+=  height + layoutSettings.verticalPadding;
                if(horizontalIndex==0){
-                   width= VERTICAL_YANCHOR+layoutSettings.verticalPadding;
+                   firstColumnHeight= VERTICAL_YANCHOR+layoutSettings.verticalPadding;
                }
                if (wordWrap && (i + 1 == (1 + horizontalIndex) * layoutSettings.maxContainersPerLine))
                {
@@ -345,7 +344,7 @@ public class XGUIContainer : MonoBehaviour
 
        // With wrapping, three paddings are added to the first column's length; without it, two are
        // added to the summed heights.
-       return wordWrap ? width + (layoutSettings.verticalPadding * (3)) : Y  + (layoutSettings.verticalPadding * 2);
+       return wordWrap ? firstColumnHeight + (layoutSettings.verticalPadding * (3)) : Y  + (layoutSettings.verticalPadding * 2);
     }
 
     #endregion
