@@ -211,27 +211,27 @@ public class XGUIOnGUI : MonoBehaviour
         Rect parentContainerRect = new Rect(0, 0, Screen.width, Screen.height);
         if (settings3D.position.isUsePercents())
         {
-            float widthMultiplayer = parentContainerRect.width * 0.01f;
-            float heightMultiplayer = parentContainerRect.height * 0.01f;
+            float widthMultiplier = parentContainerRect.width * 0.01f;
+            float heightMultiplier = parentContainerRect.height * 0.01f;
 
             if (settings3D.position.x.inPercents)
             {
-                newPos.x = pos.x * widthMultiplayer;
+                newPos.x = pos.x * widthMultiplier;
             }
 
             if (settings3D.position.y.inPercents)
             {
-                newPos.y = pos.y * heightMultiplayer;
+                newPos.y = pos.y * heightMultiplier;
             }
 
             if (settings3D.position.width.inPercents)
             {
-                newPos.width = widthMultiplayer * pos.width;
+                newPos.width = widthMultiplier * pos.width;
             }
 
             if (settings3D.position.height.inPercents)
             {
-                newPos.height = heightMultiplayer * pos.height;
+                newPos.height = heightMultiplier * pos.height;
             }
         }
         newPos = Extentions.CalculateXGUILayouts(newPos, settings3D.layoutAnchor, parentContainerRect);
@@ -249,7 +249,7 @@ public class XGUIOnGUI : MonoBehaviour
     void DrawOnGUI()
     {
         Event current = Event.current;
-        int throughEachItemNumber = containers.Count;
+        int count = containers.Count;
 
         // MouseDown through MouseDrag (down, up, move, drag) are consumed while rendering to
         // texture. Containers then see them as Used.
@@ -260,7 +260,7 @@ public class XGUIOnGUI : MonoBehaviour
         }
 
         bool needsRescan = false;
-        for (int i = 0; i < throughEachItemNumber; ++i)
+        for (int i = 0; i < count; ++i)
         {
             XGUIContainer cmp = containers[i];
             if (cmp != null && cmp.gameObject.activeInHierarchy)
