@@ -40,24 +40,24 @@ public class XGUIPasswordField : XGUILabel
         {
             return;
         }
-        GUIStyle gUIStyle = GetStyle();
+        GUIStyle style = GetStyle();
 
         Color oldColor = GUI.color;
         if (shadowSettings.drawShadow && current.type == EventType.Repaint)
         {
             GUI.color = shadowSettings.GetColor(guiColor);
-            Rect position2 = new Rect(position);
-            position2.x += shadowSettings.shadowOffset.x;
-            position2.y += shadowSettings.shadowOffset.y;
+            Rect shadowBoxPosition = new Rect(position);
+            shadowBoxPosition.x += shadowSettings.shadowOffset.x;
+            shadowBoxPosition.y += shadowSettings.shadowOffset.y;
             // A label with the masked text: a second password field would take a control ID at
             // Repaint only, shifting the IDs of this field and every later control.
-            GUI.Label(position2, new GUIContent(new string(this._mask, shadowSettings.shadowGuiContent.text.Length)),
-                                (gUIStyle != null) ? gUIStyle : GUI.skin.textField);
+            GUI.Label(shadowBoxPosition, new GUIContent(new string(this._mask, shadowSettings.shadowGuiContent.text.Length)),
+                                (style != null) ? style : GUI.skin.textField);
             GUI.color = oldColor;
         }
         GUIContent shadowContent = shadowSettings.shadowGuiContent;
         string text = GUI.PasswordField(position, guiContent.text, this._mask, this.maxPasswordLenght,
-                                (gUIStyle != null) ? gUIStyle : GUI.skin.textField);
+                                (style != null) ? style : GUI.skin.textField);
 
         // The shadow text mirrors the typed text so the next shadow repaint matches.
         guiContent.text = text;

@@ -36,18 +36,18 @@ public class XGUITextArea : XGUILabel
         // otherwise.
         if (owner == null || _isInsideParentContainer)
         {
-            GUIStyle gUIStyle = GetStyle();
+            GUIStyle style = GetStyle();
             Color oldColor = GUI.color;
             // The shadow is a plain label, so it is not editable.
             if (shadowSettings.drawShadow && current.type == EventType.Repaint)
             {
                 GUI.color = shadowSettings.GetColor(guiColor);
 
-                Rect position2 = new Rect(position);
-                position2.x += shadowSettings.shadowOffset.x;
-                position2.y += shadowSettings.shadowOffset.y;
-                GUI.Label(position2, shadowSettings.shadowGuiContent,
-                    (gUIStyle != null) ? gUIStyle : GUIStyle.none);
+                Rect shadowBoxPosition = new Rect(position);
+                shadowBoxPosition.x += shadowSettings.shadowOffset.x;
+                shadowBoxPosition.y += shadowSettings.shadowOffset.y;
+                GUI.Label(shadowBoxPosition, shadowSettings.shadowGuiContent,
+                    (style != null) ? style : GUIStyle.none);
 
                 GUI.color = oldColor;
             }
@@ -57,7 +57,7 @@ public class XGUITextArea : XGUILabel
             {
                 GUIContent shadowContent = shadowSettings.shadowGuiContent;
                 text = GUI.TextArea(position, guiContent.text, this.maxLenght,
-                            (gUIStyle != null) ? gUIStyle : GUI.skin.textArea);
+                            (style != null) ? style : GUI.skin.textArea);
                 // Shadow text follows the edited text so the next shadow repaint matches.
                 guiContent.text = text;
                 shadowContent.text = text;
@@ -66,7 +66,7 @@ public class XGUITextArea : XGUILabel
             {
                 GUIContent shadowContent = shadowSettings.shadowGuiContent;
                 text = GUI.TextArea(position, guiContent.text,
-                            (gUIStyle != null) ? gUIStyle : GUI.skin.textArea);
+                            (style != null) ? style : GUI.skin.textArea);
                 guiContent.text = text;
                 shadowContent.text = text;
             }
