@@ -37,9 +37,7 @@ public class XGUITextField : XGUILabel
 
         var position = containerSettings.CalculatePosition(owner, this, current);
 
-		var isInsideParentContainer = _isInsideParentContainer;
-
-        if (owner == null || isInsideParentContainer)
+        if (owner == null || _isInsideParentContainer)
         {
             var style = GetStyle();
 

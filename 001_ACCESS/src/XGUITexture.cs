@@ -29,9 +29,7 @@ public class XGUITexture : XGUIContainer
 
 		var position = containerSettings.CalculatePosition(owner, this, current);
 
-		var isInsideParentContainer = _isInsideParentContainer;
-
-        if (owner == null || isInsideParentContainer)
+        if (owner == null || _isInsideParentContainer)
 		{
 			// Non-repaint events only reach the children, grouped so their coordinates are
 			// relative to this rect.

@@ -27,9 +27,7 @@ public class XGUITextureWithTexCoords : XGUIContainer
 
         Rect position = containerSettings.CalculatePosition(owner, this, current);
 
-		var isInsideParentContainer = _isInsideParentContainer;
-
-        if (owner == null || isInsideParentContainer)
+        if (owner == null || _isInsideParentContainer)
         {
 			// Only repaint draws; other events just pass to the children inside a group.
 			if (useOnlyGuiRepaint && current.type != EventType.Repaint)

@@ -41,9 +41,7 @@ public class XGUIWindow : XGUIContainer
 
         var style = GetStyle();
 
-        var isInsideParentContainer = _isInsideParentContainer;
-
-        if (owner == null || isInsideParentContainer)
+        if (owner == null || _isInsideParentContainer)
         {
             // The returned rect is stored so a dragged window keeps its place, in the units (pixels
             // or percent of the owner) and from the anchor the position is kept in.
