@@ -80,11 +80,11 @@ public class XGUITextField : XGUILabel
 	{
 		if (current == null) return;
 		
-		var keyboardControl = GUIUtility.GetControlID(FocusType.Keyboard, position);
+		var controlID = GUIUtility.GetControlID(FocusType.Keyboard, position);
 
 		// The ID taken here is one above the text field's, so focus means keyboardControl equals
 		// that ID minus one.
-		_hasFocus = GUIUtility.keyboardControl + 1 == keyboardControl;
+		_hasFocus = GUIUtility.keyboardControl + 1 == controlID;
 	}
 
     #endregion
