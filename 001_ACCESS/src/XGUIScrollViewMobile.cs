@@ -100,9 +100,9 @@ public class XGUIScrollViewMobile : XGUIContainer
 
         if (autoLayoutSettings.autoLayouting)
         {
-            Vector2 newPos = CalculateAutoLayoutSize(current, this, autoLayoutSettings);
-            pos.width = newPos.x;
-            pos.height = newPos.y;
+            Vector2 layoutSize = CalculateAutoLayoutSize(current, this, autoLayoutSettings);
+            pos.width = layoutSize.x;
+            pos.height = layoutSize.y;
             if (pos.height < mainPos.height)
             {
                 pos.height = mainPos.height;
@@ -139,13 +139,9 @@ public class XGUIScrollViewMobile : XGUIContainer
 
     public override bool IsInsideParentContainer(XGUIContainer child, Event current)
     {
-        bool rectIsInside = false;
-        rectIsInside =
-            new Rect(scrollPosition.x, scrollPosition.y, containerSettings.GetLastCalculatedPosition().width,
+        return new Rect(scrollPosition.x, scrollPosition.y, containerSettings.GetLastCalculatedPosition().width,
                 containerSettings.GetLastCalculatedPosition().height).Overlaps(
                     child.containerSettings.GetLastCalculatedPosition(), true);
-
-        return rectIsInside;
     }
 
     void DragScrollView(Event current, Rect positionRect)
