@@ -19,21 +19,21 @@ public class XGUIButtonSwitcher : XGUIButtonMessage
     /// </summary>
     public new void OnButtonPressed()
     {
-        int countOfMessagens = messages.Count;
-        for (int mi = 0; mi < countOfMessagens; mi++)
+        int count = messages.Count;
+        for (int mi = 0; mi < count; mi++)
         {
             Manager.MessageCall(this, messages[mi]);
         }
-        countOfMessagens = objectsForActivation.Count;
-        for (int mi = 0; mi < countOfMessagens; mi++)
+        count = objectsForActivation.Count;
+        for (int mi = 0; mi < count; mi++)
         {
             // Both lists toggle the current active state rather than forcing on or off, so a
             // second press reverses the first.
             objectsForActivation[mi].SetActive(!objectsForActivation[mi].activeSelf);
         }
 
-        countOfMessagens = objectsForDeactivations.Count;
-        for (int mi = 0; mi < countOfMessagens; mi++)
+        count = objectsForDeactivations.Count;
+        for (int mi = 0; mi < count; mi++)
         {
             objectsForDeactivations[mi].SetActive(!objectsForDeactivations[mi].activeSelf);
         }
