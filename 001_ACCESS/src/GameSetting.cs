@@ -14,9 +14,8 @@ public static class GameSetting
         {
             if (langBehaviour == null)
             {
-                string prefabName = PrefabLanguageService.prefabName;
-                iMultilangService strMLService = new LanguageService(new LangClientProvider(prefabName));
-                langBehaviour = new ClientMultiLanguage(strMLService, SystemLanguage.Russian);
+                iMultilangService langService = new LanguageService(new LangClientProvider(PrefabLanguageService.prefabName));
+                langBehaviour = new ClientMultiLanguage(langService, SystemLanguage.Russian);
             }
             return langBehaviour;
         }
