@@ -52,9 +52,9 @@ namespace ACCESS.MultiLanguage
             asset.languages.Add(langData);
         }
 
-        public void SaveLangData(List<SupportLanguages> languageses)
+        public void SaveLangData(List<SupportLanguages> languages)
         {
-            asset.languages = languageses;
+            asset.languages = languages;
         }
     }
 }

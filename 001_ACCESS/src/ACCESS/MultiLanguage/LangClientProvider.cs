@@ -25,7 +25,7 @@ namespace ACCESS.MultiLanguage
             throw new NotSupportedException();
         }
 
-        public void SaveLangData(List<SupportLanguages> languageses)
+        public void SaveLangData(List<SupportLanguages> languages)
         {
             throw new NotSupportedException();
         }

@@ -9,6 +9,6 @@ namespace ACCESS.MultiLanguage
         /// </summary>
         List<SupportLanguages> LoadLangData();
         void SaveLangData(SupportLanguages langData);
-        void SaveLangData(List<SupportLanguages> languageses);
+        void SaveLangData(List<SupportLanguages> languages);
     }
 }
