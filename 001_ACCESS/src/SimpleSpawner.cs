@@ -122,7 +122,7 @@ public class SimpleSpawner : MonoBehaviour
                     Debug.LogWarning(string.Format("Loaded from Resources {0}", prefabName));
                     // The path is relative to a Resources folder, so "Boss" loads
                     // Resources/Creeps/Boss; a missing asset is cached as null.
-                    var newPrefab = Resources.Load<GameObject>("Creeps/"+prefabName) as GameObject;
+                    var newPrefab = Resources.Load<GameObject>("Creeps/"+prefabName);
                     CreepsPrefabsHolder.Add(prefabName, newPrefab);
                     wawe.enemyPrefab = newPrefab;
                 }
@@ -187,8 +187,7 @@ public class SimpleSpawner : MonoBehaviour
         // Ground units use spawnPoints and every other type uses spawnPointsInAir; the array that
         // is chosen must not be empty.
         Vector3 instPos = (controller.unitType == PathSet.PathType.ground) ? spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Length)].transform.position : spawnPointsInAir[UnityEngine.Random.Range(0, spawnPointsInAir.Length)].transform.position;
-        GameObject go = DinamycsPoolManager.Get(wave.enemyPrefab, instPos);
-        return go;
+        return DinamycsPoolManager.Get(wave.enemyPrefab, instPos);
 	}
 
 
