@@ -176,9 +176,9 @@ public class SimpleSpawner : MonoBehaviour
         {
             return null;
         }
-        var item = UnityEngine.Random.Range(0, paths.Count);
-        if (paths[item].pathType == cnt.unitType)
-            return paths[item].pathPoints;
+        var pathIndex = UnityEngine.Random.Range(0, paths.Count);
+        if (paths[pathIndex].pathType == cnt.unitType)
+            return paths[pathIndex].pathPoints;
         return GetPathPoints(cnt, ++searchIndex);
     }
 
