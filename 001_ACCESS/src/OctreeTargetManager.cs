@@ -91,26 +91,24 @@ public class OctreeTargetManager : MonoBehaviour
     /// </summary>
     private void OnEvent(params object[] data)
     {
-        var tmp = data;
-
-        if (TargetMessages.IsMyMessage(tmp, TargetMsg.Target_Move))
+        if (TargetMessages.IsMyMessage(data, TargetMsg.Target_Move))
         {
-            TargetMove((TargetInfo)tmp[1]);
+            TargetMove((TargetInfo)data[1]);
         }
 
-        if (TargetMessages.IsMyMessage(tmp, TargetMsg.Target_Remove))
+        if (TargetMessages.IsMyMessage(data, TargetMsg.Target_Remove))
         {
-            RemoveTarget((TargetInfo)tmp[1]);
+            RemoveTarget((TargetInfo)data[1]);
         }
 
-        if (TargetMessages.IsMyMessage(tmp, TargetMsg.Request_Target_GetNearest))
+        if (TargetMessages.IsMyMessage(data, TargetMsg.Request_Target_GetNearest))
         {
-            GetNearest((TargetRequestInfo)tmp[1]);
+            GetNearest((TargetRequestInfo)data[1]);
         }
 
-        if (TargetMessages.IsMyMessage(tmp, TargetMsg.Request_Target_GetAll))
+        if (TargetMessages.IsMyMessage(data, TargetMsg.Request_Target_GetAll))
         {
-            GetAll((TargetRequestInfo)tmp[1]);
+            GetAll((TargetRequestInfo)data[1]);
         }
 
 
