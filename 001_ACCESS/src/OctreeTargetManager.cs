@@ -141,14 +141,14 @@ public class OctreeTargetManager : MonoBehaviour
         if (!cashToFindMonsterNodes.ContainsKey(objInfo.transform))
             return;
 
-        var currentPosition = cashToFindMonsterNodes[objInfo.transform];
-        int nodesCount = currentPosition.Count;
+        var occupiedNodes = cashToFindMonsterNodes[objInfo.transform];
+        int nodesCount = occupiedNodes.Count;
         for (int i = 0; i < nodesCount; i++)
         {
-            var nodeListObjects = currentPosition[i];
+            var node = occupiedNodes[i];
             // Every node in the history was added to nodeMonsterList in AddMeToNodes, so this
             // lookup cannot miss.
-            nodeMonsterList[nodeListObjects].Remove(objInfo);
+            nodeMonsterList[node].Remove(objInfo);
         }
 
         cashToFindMonsterNodes.Remove(objInfo.transform);
@@ -198,19 +198,19 @@ public class OctreeTargetManager : MonoBehaviour
         var nodesList = octree.GetNodesInRadius(requestInfo.point, requestInfo.aroundArea);
         var monsterList = GetObjectsInLocation(nodesList);
 
-        var targetCount = requestInfo.targetType.Count;
+        var targetTypeCount = requestInfo.targetType.Count;
         float distance = float.MaxValue;
         TargetInfo result = null;
 
         // Every candidate is compared once for each requested type; the result is the closest
         // target of any listed type.
-        for (int targetTypeCount = 0; targetTypeCount < targetCount; targetTypeCount++)
+        for (int typeIndex = 0; typeIndex < targetTypeCount; typeIndex++)
         {
-            var currentTargetType = requestInfo.targetType[targetTypeCount];
-            int monsterTypeCount = monsterList.Count ;
-            for (int monsterCount = 0; monsterCount < monsterTypeCount ; monsterCount++)
+            var currentTargetType = requestInfo.targetType[typeIndex];
+            int monsterCount = monsterList.Count ;
+            for (int monsterIndex = 0; monsterIndex < monsterCount ; monsterIndex++)
             {
-                var monster = monsterList[monsterCount];
+                var monster = monsterList[monsterIndex];
                 float currDist = Vector3.Distance(requestInfo.point, monster.transform.position);
                 if (currDist < distance && monster.type == currentTargetType)
                 {
