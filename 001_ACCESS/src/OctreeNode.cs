@@ -29,17 +29,17 @@ public class OctreeNode
         this.bounds = destinationBounds;
         this.depthNode = depth;
 
-        var rChunk = new Bounds[nodesCount];
+        var childBounds = new Bounds[nodesCount];
         // Child bounds are filled only for nodesCount == 8; any other count leaves all children
         // with zero-size default bounds.
-        CalculateBounds(rChunk, nodesCount);
+        CalculateBounds(childBounds, nodesCount);
         if (depth > 0)
         {
             childNodes = new OctreeNode[nodesCount];
             for (int i = 0; i < nodesCount; i++)
             {
                 childNodes[i] = new OctreeNode();
-                childNodes[i].CalculateTreeNodes(rChunk[i], depth - 1, nodesCount);
+                childNodes[i].CalculateTreeNodes(childBounds[i], depth - 1, nodesCount);
             }
         }
     }
