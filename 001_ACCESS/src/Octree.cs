@@ -31,8 +31,7 @@ public class Octree : MonoBehaviour {
     /// </summary>
     public void SetNodeState(Vector3 center, float radius, bool active)
     {
-        var bound = new Bounds(center, Vector3.one * radius * 2);
-        SetNodeState(bound, active);
+        SetNodeState(new Bounds(center, Vector3.one * radius * 2), active);
     }
 
     public List<OctreeNode> GetNodesInRadius(Vector3 center, float radius)
