@@ -75,13 +75,13 @@ public class MarkerForOctree : MonoBehaviour
 	public void OnDrawGizmos()
 	{
 		// The previous gizmo color is restored so that other gizmo drawers are not affected.
-		var data = Gizmos.color;
+		var previousColor = Gizmos.color;
 		Gizmos.color = Color.yellow;
 		if (occludeOfSphere)
 			Gizmos.DrawWireSphere(transform.position, sphereRadius);
 		else
 			Gizmos.DrawWireCube(transform.position, Vector3.one * boundsSize);
 
-		Gizmos.color = data;
+		Gizmos.color = previousColor;
 	}
 }
